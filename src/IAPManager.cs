@@ -209,11 +209,11 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 
 	private bool IsSubscription(string id)
 	{
-		if (id == IAPManager.StoreProductType.Membership1.ToString() ||
-			id == IAPManager.StoreProductType.Membership2.ToString() ||
-			id == IAPManager.StoreProductType.Membership3.ToString() ||
-			id == IAPManager.StoreProductType.Membership4.ToString() ||
-			id == IAPManager.StoreProductType.Membership5.ToString())
+		if (id == productIds[(int)IAPManager.StoreProductType.Membership1] ||
+			id == productIds[(int)IAPManager.StoreProductType.Membership2] ||
+			id == productIds[(int)IAPManager.StoreProductType.Membership3] ||
+			id == productIds[(int)IAPManager.StoreProductType.Membership4] ||
+			id == productIds[(int)IAPManager.StoreProductType.Membership5])
 			return true;
 		else
 			return false;
