@@ -628,19 +628,6 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                     }
                 }
             }
-
-            if (MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() == 4)
-            {
-                if (MonoSingleton<SceneControlManager>.Instance.OldSceneType == SceneType.Game ||
-                    MonoSingleton<SceneControlManager>.Instance.OldSceneType == SceneType.GretelsTree)
-                {
-                    PopupSeasonEventPack popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupSeasonEventPack) as PopupSeasonEventPack;
-                    if (popup)
-                    {
-                        popup.SetPopup(1);
-                    }
-                }
-            }
 		}
 		
         // The badge is hidden for guests or with no messages and capped at 99.
@@ -974,7 +961,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
     }
 
     //-------------------------------------------------------------------------
-    public void ShowLobbyIcon(LobbyIconType type, bool showValue)
+    public void ShowLobbyIcon(LobbyIconType type, bool showValue = true)
     {
         // listLobbyIcons is indexed by the LobbyIconType value, so the enum order must match the
         // array slots. SetActive is called only when the state changes.

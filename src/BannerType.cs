@@ -1,0 +1,5 @@
+// Each value names the prefab Resources/Banner/<value>.
+public enum BannerType
+{
+	BannerUpdate
+}

@@ -1,0 +1,12 @@
+// 3..7 are the common season events 5..9.
+public enum LobbyIconSeasonEventPackType
+{
+	Christmas,
+	NewYear,
+	Valentine,
+	SeasonEvent5,
+	SeasonEvent6,
+	SeasonEvent7,
+	SeasonEvent8,
+	SeasonEvent9,
+}

@@ -1,0 +1,7 @@
+public class NetRequestLoadGameTable
+{
+	public static void Request(WebCommand<ResPacketLoadGameTable>.NetReqCompleteHandler handler)
+	{
+		WebCommand<ResPacketLoadGameTable>.Send("table/load", new ReqPacketBase(), handler);
+	}
+}

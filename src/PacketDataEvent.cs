@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PacketDataEvent
+{
+	public int idx;
+	public PacketDataEventInfo event_info;
+}

@@ -1,0 +1,7 @@
+[System.Serializable]
+public class PacketDataFriend
+{
+	public string uid;
+	public int gid;
+	public string name;
+}

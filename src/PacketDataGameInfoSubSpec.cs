@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataGameInfoSubSpec
+{
+	public PacketDataOption[] tail_option;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataGiftBoxInfo
+{
+	public int open_score;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PacketDataLanguageData
+{
+	public string lang_key;
+	public string lang_value;
+}

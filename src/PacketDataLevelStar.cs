@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PacketDataLevelStar
+{
+	public int gid;
+	public int star;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataMyInfo
+{
+	public PacketDataUserInfo myinfo;
+}

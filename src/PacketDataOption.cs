@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PacketDataOption
+{
+	public string option_id;
+	public string option_value;
+}

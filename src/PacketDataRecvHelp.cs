@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PacketDataRecvHelp
+{
+	public string f_uid;
+	public int gid;
+}

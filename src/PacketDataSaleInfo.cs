@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataSaleInfo
+{
+	public int sp_idx;
+}

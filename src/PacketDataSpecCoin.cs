@@ -1,0 +1,7 @@
+[System.Serializable]
+public class PacketDataSpecCoin
+{
+	public int lid;
+	public float price;
+	public int sale_rate;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PacketDataSpecDailyBonusLevelReward
+{
+	public int rid;
+	public int ver;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataSpecItemInfo
+{
+	public int iid;
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class PacketDataSpecLeagueReward
+{
+	public int id;
+	public int league;
+}

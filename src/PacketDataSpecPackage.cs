@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataSpecPackage
+{
+	public int sp_idx;
+}

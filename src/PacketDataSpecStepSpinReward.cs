@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataSpecStepSpinReward
+{
+	public int rid;
+}

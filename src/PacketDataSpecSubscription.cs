@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketDataSpecSubscription
+{
+	public int ss_idx;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class PacketGameMapData
+{
+	public int episode;
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+// Common season event pack offer; one view per pack type (1-based).
+public class PopupCommonSeasonEventPack : Popup
+{
+	public GameObject[] ObjPacks = new GameObject[2];
+
+	public void SetData(int packType)
+	{
+		for (int i = 0; i < ObjPacks.Length; i++)
+		{
+			ObjPacks[i].SetActive(i == packType - 1);
+		}
+	}
+}

@@ -1,0 +1,4 @@
+// Quest list popup; the prefab holds its content.
+public class PopupQuestList : Popup
+{
+}

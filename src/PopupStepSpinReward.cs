@@ -1,0 +1,6 @@
+// Step spin reward popup (opened as PopupType.PopupEventStepSpinReward).
+public class PopupStepSpinReward : Popup
+{
+	// Set after a spin paid by an ad; the lobby resets it on entry.
+	public static bool isAfterSpinAd;
+}

@@ -1,0 +1,7 @@
+public enum PushCustomPopupType
+{
+	None,
+	OneMoreBetterBuyCoin,
+	BoosterPack,
+	ShopCoin2,
+}

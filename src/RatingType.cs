@@ -1,0 +1,5 @@
+public enum RatingType
+{
+	NEW_POPUP,
+	UPDATE_POPUP
+}

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ReqPacketBase
+{
+	public int uid;
+	public string signed_key;
+}

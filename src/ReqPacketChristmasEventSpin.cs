@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ReqPacketChristmasEventSpin : ReqPacketBase
+{
+	public int multiple;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ReqPacketControlBuyPackage : ReqPacketBase
+{
+	public int lid;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ReqPacketLogin : ReqPacketBase
+{
+	public string device_id;
+}

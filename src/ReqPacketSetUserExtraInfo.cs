@@ -1,0 +1,6 @@
+[System.Serializable]
+public class ReqPacketSetUserExtraInfo : ReqPacketBase
+{
+	public string key;
+	public int value;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ReqPacketSyncOfflineData : ReqPacketBase
+{
+	public PacketDataItemList[] items;
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ResPacketLoadGameData : ResPacketBase
+{
+	public PacketGameLevelData[] game;
+}

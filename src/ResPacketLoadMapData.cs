@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ResPacketLoadMapData : ResPacketBase
+{
+	public PacketGameMapData[] map;
+}

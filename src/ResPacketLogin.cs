@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ResPacketLogin : ResPacketBase
+{
+	public PacketDataLogin m_LOGIN;
+}

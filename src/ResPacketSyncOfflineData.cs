@@ -1,0 +1,5 @@
+[System.Serializable]
+public class ResPacketSyncOfflineData : ResPacketBase
+{
+	public PacketDataMyInfo m_SYNC;
+}

@@ -1,0 +1,6 @@
+public enum SceneChangeEffect
+{
+	None,
+	Color,
+	LoadingTip,
+}

@@ -1,0 +1,28 @@
+// Item numbers used by the server data.
+public enum ServerItemIndex
+{
+	NONE = 0,
+	Coin = 1,
+	BoosterHammer = 7,
+	BoosterCrane = 8,
+	BoosterCandyPack = 9,
+	BoosterShuffle = 10,
+	BoosterCandySpecial = 11,
+	PreBoosterPlusMove = 12,
+	PreBoosterWhiteCandy = 13,
+	PreBoosterCandyPack = 14,
+	Life = 16,
+	Water = 21,
+	StarCandy = 22,
+	Coupon = 23,
+	PreBoosterPlus4Move = 24,
+	PreBoosterPlus5Move = 25,
+	PreBoosterPlus6Move = 26,
+	PreBoosterPlus7Move = 27,
+	BuffCandyBomb = 30,
+	BuffHBomb = 31,
+	BuffVBomb = 32,
+	BuffSimpleBomb = 33,
+	BuffRainbowBomb = 34,
+	BuffMoveP1 = 35,
+}

@@ -1,0 +1,4 @@
+public enum ServerSeasonEventType
+{
+	Christmas = 2,
+}

@@ -1,0 +1,8 @@
+public class TreeRewardSpecData
+{
+	public int RewardTypeIndex;
+
+	public int RewardProbWeight;
+
+	public int RewardCount;
+}

@@ -1,0 +1,9 @@
+public enum TutorialBlockerType
+{
+	None,
+	GameFirstStart,
+	BuyCoin,
+	ChristmasEvent,
+	CommonSeasonalEvent,
+	GretelsTreeFirst
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class UIEpisodeMap : MonoBehaviour
+{
+	public GameObject ObjLevelBallGroupNormal;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace FacebookPopup
+{
+	public class UILobbyPanelMessage : MonoBehaviour
+	{
+		public static bool showMessageViral;
+	}
+}
