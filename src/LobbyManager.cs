@@ -1312,8 +1312,8 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 	//-------------------------------------------------------------------------	
     private void SetPlayerProfilePosition(int levelBallIndex)
     {
-        // Out-of-range indexes are ignored.
-        if (levelBallIndex < 0 || levelBallIndex >= listLevelBallButton.Count)
+        // Negative indexes are ignored; one past the balls is ignored below, after the locked-level step.
+        if (levelBallIndex < 0)
             return;
 
         // The profile shows only on the player's own episode and is hidden on other maps.
@@ -1815,12 +1815,13 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                 case 1:
                     ComingSoonCloud[0].SetActive(true);
                     ComingSoonCloud[1].SetActive(true);
-                    // Cases 1 and 2 only move the button. They do not reactivate it.
+                    ButtonComingSoon.SetActive(true);
                     ButtonComingSoon.transform.localPosition = ComingSoonCloud[0].transform.localPosition;
                 break;
                 case 2:
                     ComingSoonCloud[0].SetActive(false);
                     ComingSoonCloud[1].SetActive(true);
+                    ButtonComingSoon.SetActive(true);
                     ButtonComingSoon.transform.localPosition = ComingSoonCloud[1].transform.localPosition;
                 break;
                 case 3:
