@@ -229,6 +229,7 @@ public class PopupChristmasEventSpin : Popup
 		{
 			MonoSingleton<PopupManager>.Instance.EnableBackCloseEvent();
 			enableButton = true;
+			isSpin = false;
 			MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupConnectionLost);
 		}
 	}

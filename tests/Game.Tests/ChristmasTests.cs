@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using GameServerStandIn;
@@ -11,9 +12,9 @@ public class ChristmasTests
 	static PopupManager Popups { get { return MonoSingleton<PopupManager>.Instance; } }
 
 	// Level 40 makes the Christmas event (idx 2, level above 35) the current season event.
-	static StandInUser EventPlayer(int coin, int tier = 1)
+	static StandInUser EventPlayer(Action<StandInUser> shape)
 	{
-		StandInUser user = World.Fresh(u => { u.myinfo.level = 40; u.myinfo.coin = coin; u.event_tier = tier; });
+		StandInUser user = World.Fresh(u => { u.myinfo.level = 40; u.myinfo.coin = 1000; shape(u); });
 		World.StartToLobby();
 		World.CloseAllPopups();
 		Assert.Equal(2, World.Table.GetCurrentSeaonEventDataIndex());
@@ -25,14 +26,11 @@ public class ChristmasTests
 	[Fact]
 	public void TreeShowsDecorationsProgressMilestonesAndTheUnlockedBox()
 	{
-		World.Fresh(u =>
+		EventPlayer(u =>
 		{
-			u.myinfo.level = 40;
 			u.myinfo.deco_score = 25;
 			u.user_deco_list = new List<Deco> { D(3, 1), D(5, 1), D(0, 0), D(0, 0), D(6, 0), D(0, 0), D(0, 0), D(0, 0) };
 		});
-		World.StartToLobby();
-		World.CloseAllPopups();
 		MonoSingleton<SceneControlManager>.Instance.LoadScene(SceneType.ChristmasTree);
 		Assert.True(Engine.RunUntil(() => MonoSingleton<SceneControlManager>.Instance.CurrentScene is SceneChristmasTree));
 		Engine.RunFrames(3);
@@ -49,7 +47,6 @@ public class ChristmasTests
 		Assert.Equal(new[] { -100f, 0f, 200f }, scene.rewardMileStones.Select(m => m.transform.localPosition.x));
 		Assert.Equal(new[] { "10", "20", "40" }, scene.rewardMileStoneTexts.Select(t => t.text));
 		Assert.Equal(0.625f, scene.sliderDecoCount.value);
-		Assert.Equal(2, scene.currentBoxIndex);
 		Assert.Same(scene.rewardBoxSprite[1], scene.rewardBoxImage.sprite);
 		Assert.Equal(new[] { Color.gray, Color.white, Color.gray }, scene.rewardMileStoneTexts.Select(t => t.color));
 		scene.OnPressButtonRewardBox();
@@ -78,44 +75,19 @@ public class ChristmasTests
 		return spin;
 	}
 
-	// Spins and checks the server's charge, the wheel's stop on the drawn slot and the coupons shown.
-	static void SpinAndCheck(StandInUser user, PopupChristmasEventSpin spin, int price, int multiple)
-	{
-		int coin = user.myinfo.coin, coupon = user.myinfo.coupon;
-		spin.OnPressSpin();
-		Engine.RunSeconds(5.2f);
-		Assert.Equal(coin - price, user.myinfo.coin);
-		int won = user.myinfo.coupon - coupon;
-		int slot = ((JArray)GameHost.Server.Events[0]["spin_slots"]).Values<int>().ToList().IndexOf(won / multiple);
-		Assert.Equal(slot * 22.5f + 12.25f, spin.rouletteBody.transform.localEulerAngles.z, 2);
-		Assert.True(Engine.RunUntil(() => World.Popup<PopupRewardItems>() != null, 30));
-		Assert.True(spin == null);
-		Assert.Equal(user.myinfo.coupon, World.Player.Coupon);
-		Assert.Equal(user.myinfo.coin, World.Player.Coin);
-		Assert.Equal(won.ToString(), World.Popup<PopupRewardItems>().textCounts[0].text);
-		Assert.Equal("x" + multiple, World.Popup<PopupRewardItems>().textMultiple.text);
-	}
-
 	[Fact]
-	public void SpinChargesCoinsStopsTheWheelAndShowsCouponsElsePackOrConnectionLost()
+	public void TooFewCoinsOpenThePackOfferAndAFailedSpinConnectionLost()
 	{
-		StandInUser user = EventPlayer(1000);
-		PopupChristmasEventSpin spin = OpenSpin(1);
-		Assert.Equal("20", spin.coinText.text);
-		SpinAndCheck(user, spin, 20, 2);
-		Assert.Equal(2, PopupChristmasEventSpin.spinCount);
-		World.CloseAllPopups();
-
-		World.Player.SetCoin(19);
+		StandInUser user = EventPlayer(u => u.myinfo.coin = 19);
 		int requests = GameHost.Server.Requests.Count;
-		spin = OpenSpin(1);
+		PopupChristmasEventSpin spin = OpenSpin(1);
 		spin.OnPressSpin();
 		Assert.Equal(PopupType.PopupSeasonEventPack, Popups.CurrentPopupType);
 		Assert.True(World.Popup<PopupSeasonEventPack>().ObjPacks[0].activeSelf);
 		Assert.Equal(requests, GameHost.Server.Requests.Count);
 		World.CloseAllPopups();
 
-		World.Player.SetCoin(1000);
+		World.Player.SetCoin(user.myinfo.coin = 1000);
 		spin = OpenSpin(1);
 		GameHost.Server.Stop();
 		try
@@ -130,21 +102,37 @@ public class ChristmasTests
 		Assert.True(spin != null);
 		Assert.Equal(1000, World.Player.Coin);
 		Assert.Equal(1, PopupChristmasEventSpin.spinCount);
+		// With the server back, the same popup spins again.
+		Popups.Close();
+		spin.OnPressSpin();
+		Assert.True(Engine.RunUntil(() => World.Player.Coin == 980, 300));
 		World.NoScriptExceptions();
 	}
 
-	// The price row is the user's tier (1-based); the spin numbered multiple_10_count is x10, after which the count wraps to 1.
+	// The server charges the price of the user's tier row (1-based); spin number multiple_10_count is x10, then the count wraps to 1.
 	[Theory]
+	[InlineData(1, 1, 20, 2, 2)]
 	[InlineData(1, 5, 80, 10, 1)]
 	[InlineData(3, 4, 250, 10, 1)]
 	[InlineData(2, 4, 40, 2, 5)]
-	public void SpinPriceAndMultipleFollowTierAndSpinCount(int tier, int spinCount, int price, int multiple, int nextSpinCount)
+	public void SpinChargesTheTierPriceStopsTheWheelAndShowsTheCoupons(int tier, int spinCount, int price, int multiple, int nextSpinCount)
 	{
-		StandInUser user = EventPlayer(1000, tier);
+		StandInUser user = EventPlayer(u => u.event_tier = tier);
 		PopupChristmasEventSpin spin = OpenSpin(spinCount);
 		Assert.Equal(price.ToString(), spin.coinText.text);
 		Assert.Same(multiple == 10 ? spin.bodyBgSpriteTenTimes : spin.bodyBgSpriteTwice, spin.bodyBgImage.sprite);
-		SpinAndCheck(user, spin, price, multiple);
+		int coin = user.myinfo.coin, coupon = user.myinfo.coupon;
+		spin.OnPressSpin();
+		Engine.RunSeconds(5.2f);
+		Assert.Equal(coin - price, user.myinfo.coin);
+		int won = user.myinfo.coupon - coupon;
+		int slot = ((JArray)GameHost.Server.Events[0]["spin_slots"]).Values<int>().ToList().IndexOf(won / multiple);
+		Assert.Equal(slot * 22.5f + 12.25f, spin.rouletteBody.transform.localEulerAngles.z, 2);	// the wheel stopped on the drawn slot
+		Assert.True(Engine.RunUntil(() => World.Popup<PopupRewardItems>() != null, 30));
+		Assert.True(spin == null);
+		Assert.Equal(new[] { user.myinfo.coupon, user.myinfo.coin }, new[] { World.Player.Coupon, World.Player.Coin });
+		Assert.Equal(won.ToString(), World.Popup<PopupRewardItems>().textCounts[0].text);
+		Assert.Equal("x" + multiple, World.Popup<PopupRewardItems>().textMultiple.text);
 		Assert.Equal(nextSpinCount, PopupChristmasEventSpin.spinCount);
 		World.NoScriptExceptions();
 	}

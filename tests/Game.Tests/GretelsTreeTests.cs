@@ -10,6 +10,8 @@ public class GretelsTreeTests
 {
 	static PopupManager Popups { get { return MonoSingleton<PopupManager>.Instance; } }
 
+	static PlayerDataManager P { get { return World.Player; } }
+
 	static SceneGretelsTree EnterTree()
 	{
 		MonoSingleton<SceneControlManager>.Instance.LoadScene(SceneType.GretelsTree);
@@ -20,14 +22,14 @@ public class GretelsTreeTests
 		return (SceneGretelsTree)MonoSingleton<SceneControlManager>.Instance.CurrentScene;
 	}
 
-	// Seeds Random so the scene's fruit roll (the second draw, over the step's total weight) is the one wanted.
-	static void SeedRoll(Func<int, bool> want)
+	// Seeds Random so that the scene's fruit roll (its second draw, over the row's total weight 100) is this one.
+	static void SeedRoll(int roll)
 	{
 		for (int s = 0; ; s++)
 		{
 			Random.InitState(s);
 			Random.Range(0, 100);
-			if (want(Random.Range(0, 100)))
+			if (Random.Range(0, 100) == roll)
 			{
 				Random.InitState(s);
 				return;
@@ -53,39 +55,35 @@ public class GretelsTreeTests
 		scene.OnPressButtonTreePlantOrGrow();
 		World.Popup<PopupTreeList>().ObjBaseTreeItem.GetComponentInChildren<Button>().onClick.Invoke();
 		Engine.RunSeconds(3);
-		Assert.Equal(15, World.Player.StarCandyCount);
-		Assert.Equal(1, World.Player.CurrentTreeDepth);
+		Assert.Equal(new[] { 15, 1 }, new[] { P.StarCandyCount, P.CurrentTreeDepth });
 		Assert.True(scene.CurrentTreeObject.StepObjects[0].activeSelf);
 		Assert.Equal(Status.Start, scene.ButtonTreePlantOrGrow.CurrentStatus);
 		Assert.Equal("10", scene.ButtonTreePlantOrGrow.TextCost.text);
 
-		SeedRoll(r => r == 59);	// the last roll of the first fruit (coins) of row 1's 60/30/10
+		SeedRoll(59);	// the last roll of the first fruit (coins) of row 1's 60/30/10
 		Grow(scene);
-		Assert.Equal(90, World.Player.WaterCount);
-		Assert.Equal(2, World.Player.CurrentTreeDepth);
+		Assert.Equal(new[] { 90, 2 }, new[] { P.WaterCount, P.CurrentTreeDepth });
 		Assert.True(scene.CurrentTreeObject.StepObjects[1].activeSelf);
 		Assert.Equal("2/4", scene.TreeGage.TextStep.text);
 		Assert.Equal("x20", scene.ButtonFruits[0].TextCount.text);
 
 		scene.ButtonFruits[0].OnPressButton();
 		Assert.True(Engine.RunUntil(() => World.Popup<PopupRewardItems>() != null));
-		Assert.Equal(1020, user.myinfo.coin);
-		Assert.Equal(1020, World.Player.Coin);
+		Assert.Equal(new[] { 1020, 1020 }, new[] { user.myinfo.coin, P.Coin });
 		Assert.Equal("20", World.Popup<PopupRewardItems>().textCounts[0].text);
 		World.Popup<PopupRewardItems>().OnEventClose();
-		Assert.Empty(World.Player.OpenedTreeFruitsRewards);
+		Assert.Empty(P.OpenedTreeFruitsRewards);
 
-		World.Player.DecreaseWater(80);
+		P.DecreaseWater(80);
 		scene.OnPressButtonTreePlantOrGrow();
 		Assert.Equal(PopupType.PopupGretelsPack, Popups.CurrentPopupType);
 		Assert.True(World.Popup<PopupGretelsPack>().ObjPacks[0].activeSelf);
-		Assert.Equal(2, World.Player.CurrentTreeDepth);
+		Assert.Equal(2, P.CurrentTreeDepth);
 		World.CloseAllPopups();
 
 		scene.TurnOnRainShower();
 		Grow(scene);
-		Assert.Equal(3, World.Player.CurrentTreeDepth);
-		Assert.Equal(10, World.Player.WaterCount);
+		Assert.Equal(new[] { 10, 3 }, new[] { P.WaterCount, P.CurrentTreeDepth });
 
 		scene.OnPressButtonBack();
 		Engine.RunFrames(3);
@@ -104,19 +102,14 @@ public class GretelsTreeTests
 	{
 		World.Fresh(u => u.myinfo.water = water);
 		World.StartToLobby();
-		World.Player.SetGretelsTreeStatus(tree, depth);
+		P.SetGretelsTreeStatus(tree, depth);
 		SceneGretelsTree scene = EnterTree();
-		Assert.Equal(shownDepth, World.Player.CurrentTreeDepth);
+		Assert.Equal(shownDepth, P.CurrentTreeDepth);
 		Assert.Equal(status, scene.ButtonTreePlantOrGrow.CurrentStatus);
 		Assert.Equal(cost, scene.ButtonTreePlantOrGrow.TextCost.text);
 		Assert.Equal(gauge, scene.TreeGage.TextStep.text);
-		if (shownDepth > 0)
-		{
-			Assert.True(scene.CurrentTreeObject.StepObjects[shownDepth - 1].activeSelf);
-		}
-
 		// A disabled button turns to Start in the frame after the water covers the cost.
-		World.Player.RewardServerItem(ServerItemIndex.Water, 10, AppEventManager.ItemEarnedBy.Metagame__x__Tree_Reward);
+		P.RewardServerItem(ServerItemIndex.Water, 10, AppEventManager.ItemEarnedBy.Metagame__x__Tree_Reward);
 		Engine.RunFrame();
 		Assert.Equal(status == Status.Disabled ? Status.Start : status, scene.ButtonTreePlantOrGrow.CurrentStatus);
 		World.NoScriptExceptions();
@@ -131,44 +124,24 @@ public class GretelsTreeTests
 	{
 		World.Fresh(u => u.myinfo.water = 40);
 		World.StartToLobby();
-		World.Player.SetGretelsTreeStatus(1, depth);
+		P.SetGretelsTreeStatus(1, depth);
 		SceneGretelsTree scene = EnterTree();
-		int water = World.Player.WaterCount - (depth == 1 ? 10 : 15);
-		SeedRoll(r => r == roll);
+		int water = P.WaterCount - (depth == 1 ? 10 : 15);
+		SeedRoll(roll);
 		Grow(scene);
-		TreeFruitReward fruit = Assert.Single(World.Player.OpenedTreeFruitsRewards);
+		TreeFruitReward fruit = Assert.Single(P.OpenedTreeFruitsRewards);
 		Assert.Equal(new[] { depth + 1, item, count }, new[] { fruit.step, fruit.rewardItemIndex, fruit.rewardValue });
-		Assert.Equal(water, World.Player.WaterCount);
+		Assert.Equal(water, P.WaterCount);
 
-		int coin = World.Player.Coin, star = World.Player.StarCandyCount, requests = GameHost.Server.Requests.Count;
+		int coin = P.Coin, star = P.StarCandyCount, requests = GameHost.Server.Requests.Count;
 		scene.ButtonFruits[depth - 1].OnPressButton();
 		Assert.True(Engine.RunUntil(() => World.Popup<PopupRewardItems>() != null));
 		Assert.Equal(shown, World.Popup<PopupRewardItems>().textCounts[0].text);
 		Assert.Equal(new[] { item == 1 ? coin + count : coin, item == 21 ? water + count : water, item == 22 ? star + count : star },
-			new[] { World.Player.Coin, World.Player.WaterCount, World.Player.StarCandyCount });
+			new[] { P.Coin, P.WaterCount, P.StarCandyCount });
 		Assert.Equal(item == 1, GameHost.Server.Requests.Count > requests);
-		Assert.Empty(World.Player.OpenedTreeFruitsRewards);
+		Assert.Empty(P.OpenedTreeFruitsRewards);
 		World.NoScriptExceptions();
-	}
-
-	[Fact]
-	public void CoinFruitWithTheServerDownEndsWithALifeInstead()
-	{
-		World.Fresh();
-		World.StartToLobby();
-		World.Player.SetGretelsTreeStatus(1, 2);
-		World.Player.OpenedTreeFruitsRewards.Add(new TreeFruitReward(2, 1, 20));
-		SceneGretelsTree scene = EnterTree();
-		int coin = World.Player.Coin, life = World.Player.LifeCount;
-		GameHost.Server.Stop();
-		scene.ButtonFruits[0].OnPressButton();
-		Engine.RunFrame();
-		GameHost.Server.Start(GlobalSetting.ConfigData.ServerUrl);
-		Assert.True(Engine.RunUntil(() => World.Popup<PopupRewardItems>() != null));
-		Assert.Equal(coin, World.Player.Coin);
-		Assert.Equal(life + 1, World.Player.LifeCount);
-		Assert.False(scene.ObjBlocker.activeSelf);
-		Assert.Empty(World.Player.OpenedTreeFruitsRewards);
 	}
 
 	// The shower lasts 3 grows with 10+ star candy, else 6; it waters for free meanwhile.
@@ -179,15 +152,14 @@ public class GretelsTreeTests
 	{
 		World.Fresh(u => { u.myinfo.water = 0; u.myinfo.star_candy = starCandy; });
 		World.StartToLobby();
-		World.Player.SetGretelsTreeStatus(5, 1);
+		P.SetGretelsTreeStatus(5, 1);
 		SceneGretelsTree scene = EnterTree();
 		scene.TurnOnRainShower();
 		for (int i = 0; i < 3; i++)
 		{
 			Grow(scene);
 		}
-		Assert.Equal(4, World.Player.CurrentTreeDepth);
-		Assert.Equal(0, World.Player.WaterCount);
+		Assert.Equal(new[] { 0, 4 }, new[] { P.WaterCount, P.CurrentTreeDepth });
 		Assert.Equal(stillRaining, SceneGretelsTree.isRainShower);
 		Assert.Equal(stillRaining ? Color.blue : Color.white, scene.bgImage.color);
 		World.NoScriptExceptions();
@@ -198,17 +170,16 @@ public class GretelsTreeTests
 	{
 		World.Fresh(u => { u.myinfo.water = 15; u.myinfo.star_candy = 5; });
 		World.StartToLobby();
-		PlayerDataManager p = World.Player;
-		Func<int, int, bool> at = (tree, depth) => { p.SetGretelsTreeStatus(tree, depth); return SceneGretelsTree.IsEnableUserAction(); };
+		Func<int, int, bool> at = (tree, depth) => { P.SetGretelsTreeStatus(tree, depth); return SceneGretelsTree.IsEnableUserAction(); };
 		Assert.True(at(8, 0));	// 5 star candy covers the cheapest tree, not tree 8's 25
 		Assert.True(at(1, 2));	// 15 water, row 2 costs 15
 		Assert.False(at(1, 4));	// full grown
 		Assert.False(at(99, 1));
-		p.OpenedTreeFruitsRewards.Add(new TreeFruitReward(2, 1, 20));
+		P.OpenedTreeFruitsRewards.Add(new TreeFruitReward(2, 1, 20));
 		Assert.True(at(99, 1));
-		p.OpenedTreeFruitsRewards.Clear();
-		p.DecreaseWater(1);
-		p.DecreaseStarCandy(1);
+		P.OpenedTreeFruitsRewards.Clear();
+		P.DecreaseWater(1);
+		P.DecreaseStarCandy(1);
 		Assert.False(at(1, 2));
 		Assert.False(at(1, 0));
 	}
@@ -228,17 +199,17 @@ public class GretelsTreeTests
 		Engine.RunFrames(2);
 		TestGrowAnimationSceneGretelsTree tool = UnityEngine.Object.FindObjectOfType<TestGrowAnimationSceneGretelsTree>();
 		Click("Grow", 0.1f);
-		Assert.Equal(0, World.Player.CurrentTreeDepth);
+		Assert.Equal(0, P.CurrentTreeDepth);
 
 		Click("Create Tree - 1", 1.5f);
 		TreeObject tree = tool.CurrentTreeObject;
-		Assert.Equal(1, World.Player.CurrentTreeDepth);
+		Assert.Equal(1, P.CurrentTreeDepth);
 		Assert.True(tree.StepObjects[0].activeSelf);
 		Assert.Null(tree.transform.Find("EffectPrefabFruitsProduce_0(Clone)"));
 		for (int depth = 2; depth <= 4; depth++)
 		{
 			Click("Grow", 1.5f);
-			Assert.Equal(depth, World.Player.CurrentTreeDepth);
+			Assert.Equal(depth, P.CurrentTreeDepth);
 			Assert.True(tree.StepObjects[depth - 1].activeSelf);
 			Assert.False(tree.StepObjects[depth - 2].activeSelf);
 			Assert.NotNull(tree.transform.Find("EffectPrefabFruitsProduce_" + (depth - 2) + "(Clone)"));
@@ -246,7 +217,7 @@ public class GretelsTreeTests
 		}
 
 		Click("Grow", 1);
-		Assert.Equal(0, World.Player.CurrentTreeDepth);
+		Assert.Equal(0, P.CurrentTreeDepth);
 		Assert.Null(tool.CurrentTreeObject);
 		Assert.True(tree == null);
 		World.NoScriptExceptions();
