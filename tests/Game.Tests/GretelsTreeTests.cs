@@ -14,7 +14,7 @@ public class GretelsTreeTests
 
 	static SceneGretelsTree EnterTree()
 	{
-		MonoSingleton<SceneControlManager>.Instance.LoadScene(SceneType.GretelsTree);
+		World.Lobby.listLobbyIcons[(int)LobbyIconType.SweetGarden].GetComponent<LobbyIconSweetGarden>().OnPressButton();
 		Assert.True(Engine.RunUntil(() => MonoSingleton<SceneControlManager>.Instance.CurrentScene is SceneGretelsTree));
 		Engine.RunFrames(3);
 		Assert.Equal(PopupType.PopupGretelsPack, Popups.CurrentPopupType);	// the entry offer
