@@ -6,16 +6,7 @@ using UnityEngine.Networking;
 // Asset bundles of the episode maps, downloaded from ConfigData.BundleUrl.
 public class BundleManager
 {
-	private static BundleManager _instance;
-	public static BundleManager instance
-	{
-		get
-		{
-			if (_instance == null)
-				_instance = new BundleManager();
-			return _instance;
-		}
-	}
+	public static BundleManager instance { get { return Singleton<BundleManager>.Instance; } }
 
 	public bool isReady;
 	public AssetBundleManifest Manifest;
