@@ -202,8 +202,8 @@ public class PopupChristmasEventSpin : Popup
 		{
 			resultNetData = res;
 			enableButton = false;
-			// spin_no is 1-based. For spin_no 3, num is 2 and the wheel adds 360*10 + 2*22.5 +
-			// 12.25 = 3657.25 degrees.
+			// spin_no is 1-based. For spin_no 3, num is 2 and the wheel adds 360*10 + 2*45 +
+			// 12.25 = 3702.25 degrees.
 			int num = res.m_EVENT_SPIN.spin_no - 1;
 			StopRouletteTween();
 			if ((bool)rouletteBody && (bool)selectBar)
@@ -212,7 +212,7 @@ public class PopupChristmasEventSpin : Popup
 				rouletteBody.transform.localRotation = Quaternion.identity;
 				selectBar.transform.localRotation = Quaternion.identity;
 				Ease p = Ease.OutCirc;
-				rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, (float)(360 * numOfRotation) + (float)num * 22.5f + 12.25f), duration, RotateMode.LocalAxisAdd).SetEase(p).OnComplete(delegate
+				rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, (float)(360 * numOfRotation) + (float)num * 45f + 12.25f), duration, RotateMode.LocalAxisAdd).SetEase(p).OnComplete(delegate
 				{
 					doSpinResult();
 				});

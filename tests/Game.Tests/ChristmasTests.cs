@@ -111,14 +111,16 @@ public class ChristmasTests
 
 	// The server charges the price of the user's tier row (1-based); spin number multiple_10_count is x10, then the count wraps to 1.
 	[Theory]
-	[InlineData(1, 1, 20, 2, 2)]
-	[InlineData(1, 5, 80, 10, 1)]
-	[InlineData(3, 4, 250, 10, 1)]
-	[InlineData(2, 4, 40, 2, 5)]
-	public void SpinChargesTheTierPriceStopsTheWheelAndShowsTheCoupons(int tier, int spinCount, int price, int multiple, int nextSpinCount)
+	// The seed fixes the server's draw; a slot is 45 degrees, from 12.25.
+	[InlineData(1, 1, 20, 2, 2, 1, 57.25f)]
+	[InlineData(1, 5, 80, 10, 1, 8, 327.25f)]
+	[InlineData(3, 4, 250, 10, 1, 2, 282.25f)]
+	[InlineData(2, 4, 40, 2, 5, 3, 102.25f)]
+	public void SpinChargesTheTierPriceStopsTheWheelAndShowsTheCoupons(int tier, int spinCount, int price, int multiple, int nextSpinCount, int seed, float angle)
 	{
 		StandInUser user = EventPlayer(u => u.event_tier = tier);
 		PopupChristmasEventSpin spin = OpenSpin(spinCount);
+		GameHost.Server.Random = new System.Random(seed);
 		Assert.Equal(price.ToString(), spin.coinText.text);
 		Assert.Same(multiple == 10 ? spin.bodyBgSpriteTenTimes : spin.bodyBgSpriteTwice, spin.bodyBgImage.sprite);
 		int coin = user.myinfo.coin, coupon = user.myinfo.coupon;
@@ -127,7 +129,8 @@ public class ChristmasTests
 		Assert.Equal(coin - price, user.myinfo.coin);
 		int won = user.myinfo.coupon - coupon;
 		int slot = ((JArray)GameHost.Server.Events[0]["spin_slots"]).Values<int>().ToList().IndexOf(won / multiple);
-		Assert.Equal(slot * 22.5f + 12.25f, spin.rouletteBody.transform.localEulerAngles.z, 2);	// the wheel stopped on the drawn slot
+		Assert.Equal(slot * 45f + 12.25f, angle);
+		Assert.Equal(angle, spin.rouletteBody.transform.localEulerAngles.z, 2);	// the wheel stopped on the drawn slot
 		Assert.True(Engine.RunUntil(() => World.Popup<PopupRewardItems>() != null, 30));
 		Assert.True(spin == null);
 		Assert.Equal(new[] { user.myinfo.coupon, user.myinfo.coin }, new[] { World.Player.Coupon, World.Player.Coin });
