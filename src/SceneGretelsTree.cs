@@ -610,6 +610,7 @@ public class SceneGretelsTree : SceneClass
 			MonoSingleton<PlayerDataManager>.Instance.ResetGretelsTree();
 			CurrentTreeObject.DiscardTree();
 			TreeGage.ResetGage();
+			UpdateTreePlantOrGrowButtonStatus();
 			MonoSingleton<QuestManager>.Instance.Process(QuestType.GretelsTreeCompleteTree);
 			if (MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.currentBlockerType == TutorialBlockerType.GretelsTreeFirst)
 			{

@@ -17,7 +17,7 @@ public class GretelsTreeTests
 		World.Lobby.listLobbyIcons[(int)LobbyIconType.SweetGarden].GetComponent<LobbyIconSweetGarden>().OnPressButton();
 		Assert.True(Engine.RunUntil(() => MonoSingleton<SceneControlManager>.Instance.CurrentScene is SceneGretelsTree));
 		Engine.RunFrames(3);
-		Assert.Equal(PopupType.PopupGretelsPack, Popups.CurrentPopupType);	// the entry offer
+		Assert.Equal(Tutorial.IsTutorialPlaying ? PopupType.PopupNone : PopupType.PopupGretelsPack, Popups.CurrentPopupType);	// the entry offer
 		World.CloseAllPopups();
 		return (SceneGretelsTree)MonoSingleton<SceneControlManager>.Instance.CurrentScene;
 	}
@@ -43,18 +43,33 @@ public class GretelsTreeTests
 		Engine.RunSeconds(6);
 	}
 
+	static TutorialBlockerEvent Tutorial { get { return MonoSingleton<UIManager>.Instance.tutorialBlockerEvent; } }
+
+	// Closing the full tree's last fruit popup resets the tree and shows Plant for 0 there; the base tree is planted again.
+	static void CollectLastFruitAndPlant(SceneGretelsTree scene)
+	{
+		scene.ButtonFruits[2].OnPressButton();
+		Assert.True(Engine.RunUntil(() => World.Popup<PopupRewardItems>() != null));
+		World.Popup<PopupRewardItems>().OnEventClose();
+		Assert.True(scene.ButtonTreePlantOrGrow.gameObject.activeSelf);
+		Assert.Equal(new object[] { Status.Plant, "0" }, new object[] { scene.ButtonTreePlantOrGrow.CurrentStatus, scene.ButtonTreePlantOrGrow.TextCost.text });
+		scene.OnPressButtonTreePlantOrGrow();
+		Engine.RunFrame();
+		World.Popup<PopupTreeList>().ObjBaseTreeItem.GetComponentInChildren<Button>().onClick.Invoke();
+		Engine.RunSeconds(3);
+	}
+
 	[Fact]
 	public void PlantWaterCollectCoinFruitPackOfferRainShowerAndBack()
 	{
-		StandInUser user = World.Fresh(u => { u.myinfo.water = 100; u.myinfo.star_candy = 20; });
+		StandInUser user = World.Fresh(u => { u.myinfo.water = 100; u.myinfo.star_candy = 20; u.extra_info["is_tree_tutorial"] = 0; });
 		World.StartToLobby();
 		LobbyManager lobby = World.Lobby;
 		Assert.True(SceneGretelsTree.IsEnableContents());
 		SceneGretelsTree scene = EnterTree();
 
-		scene.OnPressButtonTreePlantOrGrow();
-		World.Popup<PopupTreeList>().ObjBaseTreeItem.GetComponentInChildren<Button>().onClick.Invoke();
-		Engine.RunSeconds(3);
+		CollectLastFruitAndPlant(scene);	// the first-time tutorial's full tree and its 220 water
+		Assert.False(Tutorial.IsTutorialPlaying);
 		Assert.Equal(new[] { 15, 1 }, new[] { P.StarCandyCount, P.CurrentTreeDepth });
 		Assert.True(scene.CurrentTreeObject.StepObjects[0].activeSelf);
 		Assert.Equal(Status.Start, scene.ButtonTreePlantOrGrow.CurrentStatus);
@@ -62,7 +77,7 @@ public class GretelsTreeTests
 
 		SeedRoll(59);	// the last roll of the first fruit (coins) of row 1's 60/30/10
 		Grow(scene);
-		Assert.Equal(new[] { 90, 2 }, new[] { P.WaterCount, P.CurrentTreeDepth });
+		Assert.Equal(new[] { 310, 2 }, new[] { P.WaterCount, P.CurrentTreeDepth });
 		Assert.True(scene.CurrentTreeObject.StepObjects[1].activeSelf);
 		Assert.Equal("2/4", scene.TreeGage.TextStep.text);
 		Assert.Equal("x20", scene.ButtonFruits[0].TextCount.text);
@@ -74,7 +89,7 @@ public class GretelsTreeTests
 		World.Popup<PopupRewardItems>().OnEventClose();
 		Assert.Empty(P.OpenedTreeFruitsRewards);
 
-		P.DecreaseWater(80);
+		P.DecreaseWater(300);
 		scene.OnPressButtonTreePlantOrGrow();
 		Assert.Equal(PopupType.PopupGretelsPack, Popups.CurrentPopupType);
 		Assert.True(World.Popup<PopupGretelsPack>().ObjPacks[0].activeSelf);
@@ -84,6 +99,9 @@ public class GretelsTreeTests
 		scene.TurnOnRainShower();
 		Grow(scene);
 		Assert.Equal(new[] { 10, 3 }, new[] { P.WaterCount, P.CurrentTreeDepth });
+		Grow(scene);
+		CollectLastFruitAndPlant(scene);
+		Assert.Equal(new[] { 10, 1 }, new[] { P.StarCandyCount, P.CurrentTreeDepth });
 
 		scene.OnPressButtonBack();
 		Engine.RunFrames(3);
