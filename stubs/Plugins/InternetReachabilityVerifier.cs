@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class InternetReachabilityVerifier : MonoBehaviour
 {
-	public enum Status { Offline, PendingVerification, Error, Mismatch, NetVerified, NetNotAvailable }
+	public enum Status { PendingVerification, Error, NetVerified, NetNotAvailable }
 
 	public delegate void StatusChangedDelegate(Status newStatus);
 

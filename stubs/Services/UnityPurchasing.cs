@@ -5,15 +5,15 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable, Subscription }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
 	public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, PaymentDeclined, Unknown }
 
 	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
 
-	public enum Result { True, False, Unsupported }
+	public enum Result { True, False }
 
 	public interface IStoreListener
 	{
@@ -133,7 +133,6 @@ namespace UnityEngine.Purchasing
 		public IStoreListener listener;
 		public readonly List<ProductDefinition> configured = new List<ProductDefinition>();
 		public readonly List<string> purchasesAsked = new List<string>();
-		public string publicKey;
 		public int restoresAsked;
 
 		public ProductCollection products { get; internal set; }
@@ -141,7 +140,7 @@ namespace UnityEngine.Purchasing
 
 		public T GetExtension<T>() { return this is T ? (T)(object)this : default(T); }
 
-		public void SetPublicKey(string key) { publicKey = key; }
+		public void SetPublicKey(string key) { }
 
 		public Dictionary<string, string> GetIntroductoryPriceDictionary() { return new Dictionary<string, string>(); }
 

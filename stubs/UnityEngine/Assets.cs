@@ -18,13 +18,11 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
 	}
 
 	public class TextAsset : Object
 	{
 		readonly string content;
-		public TextAsset() : this("") { }
 		public TextAsset(string text) { content = text ?? ""; }
 		public string text { get { return content; } }
 		public override string ToString() { return content; }
@@ -34,13 +32,9 @@ namespace UnityEngine
 	public class Texture : Object { }
 	public class Texture2D : Texture
 	{
-		public Texture2D() { }
 		public Texture2D(int width, int height) { }
 	}
-	public class Sprite : Object
-	{
-		public Texture2D texture { get; set; }
-	}
+	public class Sprite : Object { }
 	public class Font : Object { }
 	public class AudioClip : Object
 	{

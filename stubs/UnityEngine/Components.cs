@@ -7,7 +7,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public float length { get; internal set; }
-		public float normalizedTime { get; internal set; }
 	}
 
 	public class Animator : Behaviour
@@ -17,7 +16,6 @@ namespace UnityEngine
 		[NonSerialized] public string lastPlayed; // host: the last Play, by name or "#hash"
 		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
-		public void Play(string stateName, int layer = -1) { lastPlayed = stateName; }
 		public void Play(int stateNameHash, int layer = -1) { lastPlayed = "#" + stateNameHash; }
 		public void SetTrigger(string name) { triggers.Add(name); }
 		public void SetBool(string name, bool value) { bools[name] = value; }

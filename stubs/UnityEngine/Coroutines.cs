@@ -97,10 +97,6 @@ namespace UnityEngine
 			c.done = true;
 			all.Remove(c);
 		}
-		internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine c in all.ToArray()) if (ReferenceEquals(c.owner, owner) && c.routine == routine) Stop(c);
-		}
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine c in all.ToArray()) if (ReferenceEquals(c.owner, owner)) Stop(c);

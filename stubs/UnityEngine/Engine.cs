@@ -33,7 +33,6 @@ namespace UnityEngine
 		internal static double now;
 		internal static int frame;
 		internal static bool suspendActivation;
-		internal static string activeScene = "";
 		static string pendingScene;
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		internal static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
@@ -104,7 +103,6 @@ namespace UnityEngine
 				return;
 			}
 			foreach (GameObject root in roots.ToArray()) if (!root.keepOnLoad) DestroyNow(root);
-			activeScene = name;
 			Debug.Log("[Engine] scene loaded: " + name);
 			suspendActivation = true; // like Unity, Awake/OnEnable run after the whole scene is built
 			try { build(); }
@@ -235,7 +233,6 @@ namespace UnityEngine
 			now = 0;
 			frame = 0;
 			pendingScene = null;
-			activeScene = "";
 			scenes.Clear();
 			assets.Clear();
 			bundles.Clear();

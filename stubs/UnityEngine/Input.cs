@@ -15,7 +15,6 @@ namespace UnityEngine
 		// A pressed key is down, held and released within the same frame.
 		public static bool GetKeyDown(KeyCode key) { return Engine.keys.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return Engine.keys.Contains(key); }
-		public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key); }
 	}
 
 	public sealed class GUILayoutOption

@@ -28,13 +28,11 @@ namespace UnityEngine.Networking
 	public sealed class DownloadHandlerAssetBundle : DownloadHandler
 	{
 		internal AssetBundle bundle;
-		public AssetBundle assetBundle { get { return bundle; } }
 		public static AssetBundle GetContent(UnityWebRequest www) { return (www.downloadHandler as DownloadHandlerAssetBundle)?.bundle; }
 	}
 
 	public class UnityWebRequestAsyncOperation : AsyncOperation
 	{
-		public UnityWebRequest webRequest { get; internal set; }
 	}
 
 	public class UnityWebRequest : IDisposable
@@ -55,11 +53,9 @@ namespace UnityEngine.Networking
 		public long responseCode { get; private set; }
 		public string error { get; private set; }
 
-		public UnityWebRequest() : this(null, "GET") { }
 		public UnityWebRequest(string url) : this(url, "GET") { }
 		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET") { downloadHandler = new DownloadHandlerBuffer() }; }
 		public void SetRequestHeader(string name, string value) { headers[name] = value; }
 
 		// Does the whole call here (blocking, short timeout); a coroutine yielding the operation resumes on the next frame.
@@ -67,7 +63,7 @@ namespace UnityEngine.Networking
 		{
 			if (isBundleRequest) FetchBundle(); else FetchHttp();
 			isDone = true;
-			return new UnityWebRequestAsyncOperation { webRequest = this, isDone = true };
+			return new UnityWebRequestAsyncOperation { isDone = true };
 		}
 
 		void FetchHttp()

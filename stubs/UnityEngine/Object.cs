@@ -12,7 +12,6 @@ namespace UnityEngine
 		internal bool destroyed;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return instanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -42,7 +41,6 @@ namespace UnityEngine
 			return fresh;
 		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original, null); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
 
 		// Destroy happens at the end of the frame (or after t seconds of engine time).
 		public static void Destroy(Object obj, float t = 0f)

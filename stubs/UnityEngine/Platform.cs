@@ -10,11 +10,9 @@ namespace UnityEngine
 	{
 		public static float time { get { return (float)Engine.now; } }
 		public static float deltaTime { get { return Engine.FrameTime; } }
-		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static int frameCount { get { return Engine.frame; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer, LinuxEditor }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, IPhonePlayer, Android }
 
 	public enum SystemLanguage
 	{
@@ -22,7 +20,7 @@ namespace UnityEngine
 		Russian, Spanish, Thai, Turkish, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown
 	}
 
-	public enum ScreenOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, AutoRotation, Landscape = LandscapeLeft }
+	public enum ScreenOrientation { Portrait, Landscape }
 
 	public static class Application
 	{
@@ -67,7 +65,6 @@ namespace UnityEngine
 		class Store
 		{
 			public Dictionary<string, int> ints = new Dictionary<string, int>();
-			public Dictionary<string, float> floats = new Dictionary<string, float>();
 			public Dictionary<string, string> strings = new Dictionary<string, string>();
 		}
 		static Store store;
@@ -82,19 +79,14 @@ namespace UnityEngine
 		public static void Save() { File.WriteAllText(FilePath, JsonConvert.SerializeObject(Data)); }
 
 		public static int GetInt(string key, int defaultValue = 0) { return Data.ints.TryGetValue(key, out int v) ? v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Data.floats.TryGetValue(key, out float v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Data.strings.TryGetValue(key, out string v) ? v : defaultValue; }
-		public static void SetInt(string key, int value) { DeleteKey(key, false); Data.ints[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { DeleteKey(key, false); Data.floats[key] = value; Save(); }
-		public static void SetString(string key, string value) { DeleteKey(key, false); Data.strings[key] = value; Save(); }
-		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key); }
-		public static void DeleteKey(string key) { DeleteKey(key, true); }
-		static void DeleteKey(string key, bool save)
+		public static void SetInt(string key, int value) { DeleteKey(key); Data.ints[key] = value; Save(); }
+		public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; Save(); }
+		public static bool HasKey(string key) { return Data.ints.ContainsKey(key) || Data.strings.ContainsKey(key); }
+		static void DeleteKey(string key)
 		{
 			Data.ints.Remove(key);
-			Data.floats.Remove(key);
 			Data.strings.Remove(key);
-			if (save) Save();
 		}
 	}
 
@@ -102,8 +94,6 @@ namespace UnityEngine
 	public static class JsonUtility
 	{
 		public static T FromJson<T>(string json) { return JsonConvert.DeserializeObject<T>(json); }
-		public static string ToJson(object obj) { return JsonConvert.SerializeObject(obj); }
-		public static string ToJson(object obj, bool prettyPrint) { return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

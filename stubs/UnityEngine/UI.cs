@@ -13,13 +13,11 @@ namespace UnityEngine.UI
 	{
 		public string text = "";
 		public Font font;
-		public int fontSize = 14;
 	}
 
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 		public void SetNativeSize() { }
 	}
 
@@ -28,10 +26,7 @@ namespace UnityEngine.UI
 		public Texture texture;
 	}
 
-	public class Selectable : MonoBehaviour
-	{
-		public bool interactable = true;
-	}
+	public class Selectable : MonoBehaviour { }
 
 	public class Button : Selectable
 	{
@@ -50,12 +45,6 @@ namespace UnityEngine.UI
 	}
 
 	public class CanvasScaler : MonoBehaviour { }
-
-	public class ScrollRect : MonoBehaviour
-	{
-		public RectTransform content;
-		public float horizontalNormalizedPosition;
-	}
 }
 
 namespace UnityEngine.EventSystems
