@@ -4,6 +4,7 @@ public class ConfigData
 {
 	public string AppVersion;
 	public int AppVersionNumber;
+	public string StoreUrl;
 	public string ServerUrl;
 	public string BundleUrl;
 }

@@ -10,4 +10,5 @@ public class PacketDataLogin
 	public PacketDataFriend[] lovely_friend_list;
 	public PacketDataLevelStar[] star_list;
 	public PacketDataRecvHelp recv_help;
+	public PacketDataGameInfoSubSpec game_info;
 }

@@ -21,6 +21,6 @@ public class PopupRating : Popup
 	{
 		PlayerPrefs.SetInt("IS_RATING_OK" + GlobalSetting.ConfigData.AppVersion, 1);
 		base.OnEventOK();
-		Application.OpenURL(ServerDataTable.UpdateURL);
+		Application.OpenURL(MonoSingleton<ServerDataTable>.Instance.rateStoreUrl);
 	}
 }

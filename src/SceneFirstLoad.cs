@@ -12,6 +12,7 @@ public class SceneFirstLoad : SceneClass
         Application.targetFrameRate = GlobalSetting.FPS;
 
         GlobalSetting.LoadConfigData();
+        ServerDataTable.UpdateURL = GlobalSetting.ConfigData.StoreUrl;
 
         MonoSingleton<SceneControlManager>.Instance.CurrentScene = this;
         // Base Awake only sets CurrentScene; the scene type is set here.

@@ -40,6 +40,11 @@ public class SceneTitle : SceneClass
 			// The lobby asks the server again (RefreshSpecTable).
 			LobbyManager.WaitingLocalSpecTable = true;
 		}
+		// The log-in answer's real-time options (forced update, rating levels), once the language rows are in.
+		if (IsGameServerLogined)
+		{
+			MonoSingleton<ServerDataTable>.Instance.UpdateRealTimeOptionTable(login.m_LOGIN.game_info, false);
+		}
 		MonoSingleton<SceneControlManager>.Instance.LoadScene(SceneType.Lobby);
 	}
 }

@@ -207,6 +207,7 @@ namespace GameServerStandIn
 				lovely_friend_list = u.lovely_friend_list,
 				star_list = u.stars.Select(kv => new { gid = kv.Key, star = kv.Value }),
 				recv_help = u.recv_help,
+				game_info = new { tail_option = Tables["m_SPEC_OPTION"].Where(o => new[] { "MIN_VERSION", "ENABLE_RATING_LEVEL", "RATING_LEVEL_LIST" }.Contains((string)o["option_id"])) },
 			};
 		}
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using JsonFx.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -70,18 +71,24 @@ public class LanguageAndOptionTests : IDisposable
 	}
 
 	[Fact]
-	public void MinVersionAboveTheAppOpensTheForcedUpdateWhoseOkGoesToTheStore()
+	public void StartWithMinVersionAboveTheAppOpensTheForcedUpdateWhoseOkGoesToTheStoreAndRatingToItsUrl()
 	{
 		World.Fresh();
-		World.StartToLobby();
-		World.CloseAllPopups();
-		ServerDataTable.UpdateURL = "https://store.example/app";
-		int app = GlobalSetting.ConfigData.AppVersionNumber;
+		JObject tables = GameHost.Server.Tables;
+		GameHost.Server.Tables = (JObject)tables.DeepClone();
+		JArray options = (JArray)GameHost.Server.Tables["m_SPEC_OPTION"];
+		options.First(o => (string)o["option_id"] == "MIN_VERSION")["option_value"] = (GlobalSetting.ConfigData.AppVersionNumber + 1).ToString();
+		options.Add(new JObject { ["option_id"] = "RATING_STORE_URL", ["option_value"] = "https://rate.example/app" });
+		try
+		{
+			World.StartToLobby();
+		}
+		finally
+		{
+			GameHost.Server.Tables = tables;
+		}
 
-		World.Table.UpdateRealTimeOptionTable(Spec("MIN_VERSION", (app + 1).ToString(), "RATING_LEVEL_LIST", "5"), false);
-		Engine.RunFrames(2);
-
-		Assert.Equal(PopupType.PopupUpdateForce, MonoSingleton<PopupManager>.Instance.CurrentPopupType);
+		Assert.Contains("PopupUpdateForce", GameHost.OpenPopups());
 		PopupCombination popup = World.Popup<PopupCombination>();
 		Assert.Equal(World.Table.GetLangValue("INGAME_FORCE_UPDATE_DESC"), popup.textDesc.text);
 		Assert.True(AppEventManager.m_TempBox.forceUpdate);
@@ -89,7 +96,12 @@ public class LanguageAndOptionTests : IDisposable
 
 		popup.OnEventOK();
 		Engine.RunFrames(2);
-		Assert.Equal("https://store.example/app", Engine.OpenedUrls.Last());
+		Assert.Equal(GlobalSetting.ConfigData.StoreUrl, Engine.OpenedUrls.Last());
+
+		MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRating);
+		Engine.RunFrames(2);
+		World.Popup<PopupRating>().OnEventOK();
+		Assert.Equal("https://rate.example/app", Engine.OpenedUrls.Last());
 		World.NoScriptExceptions();
 	}
 
