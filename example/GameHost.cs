@@ -210,6 +210,7 @@ public static class GameHost
 	static readonly Dictionary<LobbyIconType, Type> IconClasses = new Dictionary<LobbyIconType, Type>
 	{
 		{ LobbyIconType.SweetGarden, typeof(LobbyIconSweetGarden) },
+		{ LobbyIconType.ChristmasEvent, typeof(LobbyIconChristmasEvent) },
 		{ LobbyIconType.StepSpin, typeof(LobbyIconStepSpin) },
 		{ LobbyIconType.CommonSeasonEventSpin, typeof(LobbyIconSeasonEventSpin) },
 		{ LobbyIconType.CrossPromotion, typeof(LobbyIconCrossPromotion) },
@@ -249,6 +250,7 @@ public static class GameHost
 			LobbyIconType type = (LobbyIconType)i;
 			GameObject icon = Obj(lobby.SideIconLocation, "LobbyIcon" + type);
 			Fill(icon.AddComponent(IconClasses.TryGetValue(type, out Type t) ? t : typeof(LobbyIcon)));
+			icon.GetComponent<LobbyIcon>().ObjNotice.SetActive(false);	// the badge is off until the lobby turns it on
 			lobby.listLobbyIcons[i] = icon;
 		}
 		lobby.AmazonChallengeIcon = Obj(lobby.SideIconLocation, "AmazonChallengeIcon");
@@ -308,6 +310,7 @@ public static class GameHost
 		{ PopupType.PopupUpdate, typeof(PopupCombination) },
 		{ PopupType.PopupUpdateForce, typeof(PopupCombination) },
 		{ PopupType.PopupCommonAlarm, typeof(PopupCombination) },
+		{ PopupType.PopupEventStepSpinReward, typeof(PopupStepSpinReward) },
 	};
 
 	public static void RegisterPrefabs()

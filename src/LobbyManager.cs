@@ -864,6 +864,12 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 		if (isInit == false)
 			return;
 
+        // Android back key with no popup open (one the back key closed this frame still sits under the layer).
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape) && MonoSingleton<ServerDataTable>.Instance.EnableAndroidAppQuitCrossPromotionPopup && MonoSingleton<PopupManager>.Instance.popupLayer.childCount == 0)
+        {
+            MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupAppQuitCrossPromotion);
+        }
+
         // Check event CohortSale, Buff item --------------------------------------------------------
         ShowLobbyIcon(LobbyIconType.CohortSale, MonoSingleton<ContentsEventManager>.Instance.isOnCohortSale);
         ShowLobbyIcon(LobbyIconType.BuffItem, MonoSingleton<PlayerDataManager>.Instance.IsActiveGameBuff());
@@ -1407,7 +1413,8 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         {
             int newLevelBallIndex = -1;
             newLevelBallIndex = (MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo-1)%LEVEL_COUNT_BY_EPISODE;
-            if ( newLevelBallIndex > 0 )
+            // On a locked new level processStageClearEffect plays no move, so the profile starts where it rests.
+            if ( newLevelBallIndex > 0 && !ServerDataTable.IsLockedLevel(MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo) )
             {
                 isProcessClearEffect = true;
             }

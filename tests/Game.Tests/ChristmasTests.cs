@@ -31,7 +31,7 @@ public class ChristmasTests
 			u.myinfo.deco_score = 25;
 			u.user_deco_list = new List<Deco> { D(3, 1), D(5, 1), D(0, 0), D(0, 0), D(6, 0), D(0, 0), D(0, 0), D(0, 0) };
 		});
-		MonoSingleton<SceneControlManager>.Instance.LoadScene(SceneType.ChristmasTree);
+		World.Lobby.listLobbyIcons[(int)LobbyIconType.ChristmasEvent].GetComponent<LobbyIconChristmasEvent>().OnPressButton();
 		Assert.True(Engine.RunUntil(() => MonoSingleton<SceneControlManager>.Instance.CurrentScene is SceneChristmasTree));
 		Engine.RunFrames(3);
 		SceneChristmasTree scene = (SceneChristmasTree)MonoSingleton<SceneControlManager>.Instance.CurrentScene;

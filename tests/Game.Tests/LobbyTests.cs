@@ -3,6 +3,7 @@ using System.Collections;
 using System.Linq;
 using System.Reflection;
 using FacebookPopup;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -146,6 +147,7 @@ public class LobbyTests
 			Assert.Equal(3, L.CurrentEpisodeMapNo);
 			Assert.Equal(PopupType.PopupComingSoon, MonoSingleton<PopupManager>.Instance.CurrentPopupType);
 			Assert.Null(World.Popup<PopupGameStart>());
+			AssertProfileOn(29);	// on 120, the ball before the locked level
 			Assert.False(L.IsNextStageMovingEvent);
 		}
 		finally
@@ -179,6 +181,27 @@ public class LobbyTests
 		Assert.False(cohort.gameObject.activeSelf);
 		Assert.Equal(new[] { garden }, icons.Where(i => i.ObjNotice.activeSelf));
 		Assert.True(garden.AnimatorIcon.GetBool("Notice"));
+		World.NoScriptExceptions();
+	}
+
+	[Fact]
+	public void WithTheUXTestOffNoBadgeShowsAndTheStepSpinPopupOpensOnceADay()
+	{
+		World.Fresh();
+		JObject ux = GameHost.Server.Tables["m_SPEC_OPTION"].Cast<JObject>().First(r => (string)r["option_id"] == "ENABLE_LOBBY_ICON_UX_TEST");
+		ux["option_value"] = "0";
+		try
+		{
+			World.StartToLobby();
+		}
+		finally
+		{
+			ux["option_value"] = "1";
+		}
+		Assert.DoesNotContain(L.listLobbyIcons, g => g.GetComponent<LobbyIcon>().ObjNotice.activeSelf);
+		Assert.Contains("PopupEventStepSpinReward", GameHost.OpenPopups());
+		Reenter();
+		Assert.DoesNotContain("PopupEventStepSpinReward", GameHost.OpenPopups());
 		World.NoScriptExceptions();
 	}
 

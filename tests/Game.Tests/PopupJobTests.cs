@@ -182,8 +182,10 @@ public class PopupJobTests : System.IDisposable
 	public void AppQuitCrossPromotionShowsBannerAndOKOpensStoreReportingConversion()
 	{
 		Lobby();
-		PopupAppQuitCrossPromotion popup = (PopupAppQuitCrossPromotion)Pm.Open(PopupType.PopupAppQuitCrossPromotion);
-		Engine.RunFrames(1);
+		World.Table.EnableAndroidAppQuitCrossPromotionPopup = true;
+		Engine.PressKey(KeyCode.Escape);	// the lobby's back key with no popup open
+		Engine.RunFrames(2);
+		PopupAppQuitCrossPromotion popup = World.Popup<PopupAppQuitCrossPromotion>();
 		Assert.NotNull(popup.ImageBanner.texture);
 		Assert.Same(CM_main.instance.CM_PopupBanner, popup.ImageBanner.texture);
 
@@ -204,10 +206,13 @@ public class PopupJobTests : System.IDisposable
 	public void AppQuitCrossPromotionCloseReportsDeclineAndExitQuitsWithoutIt()
 	{
 		Lobby();
+		World.Table.EnableAndroidAppQuitCrossPromotionPopup = true;
 		int sent = AppsFlyer.SentEvents.Count;
-		Pm.Open(PopupType.PopupAppQuitCrossPromotion).OnEventClose();
+		Pm.Open(PopupType.PopupAppQuitCrossPromotion);
+		Engine.PressKey(KeyCode.Escape);	// closes it and opens no new one
 		Engine.RunFrames(1);
 		Assert.Equal(new[] { "True" }, AppsFlyer.SentEvents.Skip(sent).Where(e => e.Key == "cross_promotion").Select(e => e.Value["closed"]));
+		Assert.Equal(PopupType.PopupNone, Pm.CurrentPopupType);
 		Assert.False(Engine.QuitCalled);
 
 		sent = AppsFlyer.SentEvents.Count;
