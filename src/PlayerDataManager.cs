@@ -217,6 +217,14 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 		SaveLocalData();
 	}
 
+	// Takes the server's info after a purchase; the water and star candy it granted are added to the local counts.
+	public void SetPurchasedInfo(PacketDataUserInfo info)
+	{
+		d.water += info.water - myInfo.water;
+		d.starCandy += info.star_candy - myInfo.star_candy;
+		myInfo = info;
+	}
+
 	// Applies an earned item. While the server can't be reached it is also queued for the offline
 	// sync that GameDataLoadManager sends later.
 	public void RewardServerItem(ServerItemIndex item, int count, AppEventManager.ItemEarnedBy earnedBy)

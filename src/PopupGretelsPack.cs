@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.Purchasing;
 
 public class PopupGretelsPack : Popup
 {
@@ -20,6 +21,22 @@ public class PopupGretelsPack : Popup
 	public void OnPressBuy(int packIndex)
 	{
 		IAPManager.StoreProductType first = packageType == 1 ? IAPManager.StoreProductType.Water_Pack1 : packageType == 2 ? IAPManager.StoreProductType.Star_Pack1 : IAPManager.StoreProductType.Tree_Pack1;
-		MonoSingleton<IAPManager>.Instance.BuyProduct((int)first + packIndex, e => OnEventClose(), null);
+		MonoSingleton<IAPManager>.Instance.BuyProduct((int)first + packIndex, OnPurchased, null);
+	}
+
+	// The server grants a paid pack from its receipt; the popup closes on the server's answer.
+	private void OnPurchased(PurchaseEventArgs e)
+	{
+		ReqPacketIAPReceipt req = new ReqPacketIAPReceipt();
+		IAPManager.ConvertUnityIAPReceiptToDorteriaServerReceiptData(e, req);
+		NetRequestIAPReceipt.Request(req, delegate(ResPacketControlBuyPackage res)
+		{
+			if (!res.IsError())
+			{
+				MonoSingleton<PlayerDataManager>.Instance.SetPurchasedInfo(res.m_BUY_PACKAGE.myinfo);
+				IAPManager.IAPTuneEvent(e, (int)(packageType == 1 ? ServerItemIndex.Water : ServerItemIndex.StarCandy));
+			}
+			OnEventClose();
+		});
 	}
 }

@@ -21,7 +21,7 @@ namespace GameServerStandIn
 		public JObject Tables;				// the m_SPEC_* tables as sent to the game
 		public JArray Language;				// m_LANGUAGE rows
 		public JArray Events;				// season events: idx, remain_seconds, spin_slots (coupons of slots 1..8), event_info
-		public JObject Packages;			// restorable packages: lid -> items
+		public JObject Packages;			// packages: lid -> store product_id and items
 		public Dictionary<int, DateTime> EventEnds = new Dictionary<int, DateTime>();
 		public Dictionary<int, StandInUser> Users = new Dictionary<int, StandInUser>();
 		public List<string> Requests = new List<string>();	// paths served, in order
@@ -55,6 +55,7 @@ namespace GameServerStandIn
 				["gacha/result"] = GachaResult,
 				["meta/reward_item"] = MetaReward,
 				["control/buy_package_restore"] = BuyPackageRestore,
+				["iap/receipt"] = IAPReceipt,
 			};
 		}
 
@@ -323,22 +324,30 @@ namespace GameServerStandIn
 			return Ok("m_META_REWARD", new { myinfo = u.myinfo });
 		}
 
-		// A package is granted once; restoring it again only answers the user's state.
+		// Only a package the user bought is restored; it was granted at the purchase, so restoring only answers the user's state.
 		private JObject BuyPackageRestore(StandInUser u, JObject req)
 		{
 			int lid = (int?)req["lid"] ?? 0;
-			JArray items = Packages[lid.ToString()] as JArray;
-			if (items == null)
-			{
-				return Error(ErrorBadRequest, "unknown package " + lid);
-			}
 			if (!u.packages.Contains(lid))
 			{
-				u.packages.Add(lid);
-				foreach (JToken item in items)
-				{
-					Grant(u, (int)item["item_idx"], (int)item["item_count"]);
-				}
+				return Error(ErrorBadRequest, "package " + lid + " was not bought");
+			}
+			return Ok("m_BUY_PACKAGE", new { myinfo = u.myinfo });
+		}
+
+		// A paid purchase: the package of the product named in the receipt's signed data is recorded for the user and granted.
+		private JObject IAPReceipt(StandInUser u, JObject req)
+		{
+			string product = (string)JObject.Parse((string)req["signed_data"] ?? "{}")["productId"];
+			JProperty package = Packages.Properties().FirstOrDefault(p => (string)p.Value["product_id"] == product);
+			if (package == null)
+			{
+				return Error(ErrorBadRequest, "unknown product " + product);
+			}
+			u.packages.Add(int.Parse(package.Name));
+			foreach (JToken item in package.Value["items"])
+			{
+				Grant(u, (int)item["item_idx"], (int)item["item_count"]);
 			}
 			return Ok("m_BUY_PACKAGE", new { myinfo = u.myinfo });
 		}

@@ -19,7 +19,7 @@ namespace GameServerStandIn
 		public string seasonal_user_tutorial_yn = "n";
 		public List<Deco> user_deco_list;									// null: the event's own list
 		public Dictionary<int, int> items = new Dictionary<int, int>();	// items that myinfo has no field for
-		public List<int> packages = new List<int>();						// restored package lids
+		public List<int> packages = new List<int>();						// bought package lids
 	}
 
 	public class UserInfo

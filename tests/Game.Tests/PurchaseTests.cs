@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using GameServerStandIn;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -73,14 +74,44 @@ public class PurchaseTests : IDisposable
 		Assert.False(MonoSingleton<UIManager>.Instance.IsModalLoading);
 		World.CloseAllPopups();
 
-		// A paid ad-free pack (lid 15: 700 coins, 5 lives) is restored by the server.
+		// The store holds an ad-free pack's receipt (lid 15), but the server restores only a package it recorded as bought.
 		int coin = World.Player.Coin;
 		StandInStore.CompletePurchase("ad_free_2", Receipt);
 		Iap.RestorePurchases();
+		Engine.RunFrames(2);
+		Assert.Equal("control/buy_package_restore", GameHost.Server.Requests.Last());
+		Assert.Equal(PopupType.PopupNone, pm.CurrentPopupType);
+		GameHost.Server.GetUser(World.Player.myInfo.uid).packages.Add(15);
+		Iap.RestorePurchases();
 		Assert.True(Engine.RunUntil(() => pm.CurrentPopupType == PopupType.PopupCommonAlarm, 30));
 		Assert.Equal("All the items you purchased has been restored.", World.Popup<PopupCombination>().strDesc);
-		Assert.Equal(coin + 700, World.Player.Coin);
-		Assert.Equal(2, StandInStore.Current.restoresAsked);
+		Assert.Equal(coin, World.Player.Coin);
+		Assert.Equal(3, StandInStore.Current.restoresAsked);
+		World.NoScriptExceptions();
+	}
+
+	// The star-candy pack popup as the tree list opens it: the unpaid try grants nothing; a paid one is granted by the server.
+	[Fact]
+	public void PaidGretelsPackIsGrantedByTheServerAndSendsThePurchaseEvent()
+	{
+		StandInUser user = World.Fresh(u => u.myinfo.star_candy = 2);
+		World.StartToLobby();
+		World.Lobby.listLobbyIcons[(int)LobbyIconType.SweetGarden].GetComponent<LobbyIconSweetGarden>().OnPressButton();
+		Assert.True(Engine.RunUntil(() => World.Popup<PopupGretelsPack>() != null));
+		World.CloseAllPopups();
+		((SceneGretelsTree)MonoSingleton<SceneControlManager>.Instance.CurrentScene).OnPressButtonTreePlantOrGrow();
+		World.Popup<PopupTreeList>().OnPressPlant(1);
+		PopupGretelsPack pack = World.Popup<PopupGretelsPack>();
+		int requests = GameHost.Server.Requests.Count, sent = AppsFlyer.SentEvents.Count;
+		pack.OnPressBuy(3);
+		Assert.Equal("star_pack_4", StandInStore.Current.purchasesAsked.Last());
+		Assert.True(pack != null);
+		StandInStore.CompletePurchase("star_pack_4", Receipt.Replace("orderId", "productId").Replace("o1", "star_pack_4"));
+		Assert.True(Engine.RunUntil(() => pack == null, 10));
+		Assert.Equal(new[] { "iap/receipt" }, GameHost.Server.Requests.Skip(requests));
+		Assert.Equal(new[] { 122, 122 }, new[] { World.Player.StarCandyCount, user.myinfo.star_candy });
+		Assert.Contains(24, user.packages);
+		Assert.Equal("star_pack_4", AppsFlyer.SentEvents.Skip(sent).First(e => e.Key == "af_purchase").Value["af_content_id"]);
 		World.NoScriptExceptions();
 	}
 
