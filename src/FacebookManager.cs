@@ -34,6 +34,14 @@ public class FacebookManager : MonoSingleton<FacebookManager>
 				return;
 			}
 			MonoSingleton<PlayerDataManager>.Instance.FbID = result.AccessToken.UserId;
+			// The login reward that the result popup shows is granted by the server.
+			NetRequestMetaGame.RequestRewardItem((int)ServerItemIndex.Coin, MonoSingleton<ServerDataTable>.Instance.InductLoginRewardCoin, delegate(ResPacketMetaGameReward res)
+			{
+				if (!res.IsError())
+				{
+					MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_META_REWARD.myinfo.coin);
+				}
+			});
 			if (MonoSingleton<PopupManager>.Instance.CurrentPopupType == PopupType.PopupInductFacebookLogin)
 			{
 				MonoSingleton<PopupManager>.Instance.Close();

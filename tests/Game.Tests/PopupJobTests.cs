@@ -103,6 +103,7 @@ public class PopupJobTests : System.IDisposable
 		Engine.RunFrames(1);
 		Assert.True(login.closeButton.activeSelf);
 
+		int coin = World.Player.Coin;
 		login.OnPressButtonLogin();
 		Engine.RunFrames(1);
 		Assert.True(login == null);
@@ -113,6 +114,8 @@ public class PopupJobTests : System.IDisposable
 		Assert.False(result.closeButton.activeSelf);
 		Assert.Equal(FB.StandInUserId, World.Player.FbID);
 		Assert.False(Loading);
+		Assert.True(Engine.RunUntil(() => World.Player.Coin == coin + 50, 10));	// FB_LOGIN_REWARD_COIN
+		Assert.Equal(coin + 50, GameHost.Server.GetUser(World.Player.myInfo.uid).myinfo.coin);
 
 		EventSystem input = Object.FindObjectOfType<EventSystem>();
 		result.OnPressButtonClaim();
