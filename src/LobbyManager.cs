@@ -1069,7 +1069,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                 listLevelBallButton[newLevelBallIndex - 1].ImageStarObjects[i].color = colorAlpha0;
 
 				GameObject objGetStarEffect		= Instantiate(PrefabEffectGetStar) as GameObject;
-                Utils.SetLayers(PrefabEffectGetStar, listLevelBallButton[newLevelBallIndex - 1].gameObject.layer);
+                Utils.SetLayers(objGetStarEffect, listLevelBallButton[newLevelBallIndex - 1].gameObject.layer);
                 if ( objGetStarEffect )
 				{
                     objGetStarEffect.transform.SetParent(listLevelBallButton[newLevelBallIndex - 1].ImageStarObjects[i].gameObject.transform, false);
@@ -1300,7 +1300,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 
         if (episodeNo == EXTRA_STAGE_EPISODE)
         {
-            mapScrollContent.sizeDelta = new Vector2(1520, 10);
+            mapScrollContent.sizeDelta = new Vector2(1520, mapScrollContent.sizeDelta.y);
         }
         else
         {
@@ -1447,6 +1447,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
             // 리소스 처리
             int lat_episodeNo = episodeNo;
             objResEpisodeMap = Resources.Load("PrefabEpisodeMap/Episode_" + lat_episodeNo) as GameObject;
+            BundleManager.instance.UnloadAssetBundle(loadedEpisodeBundleNames);
 			loadedEpisodeBundleNames = string.Empty;
 
             strLevelBallData = Utils.GetResourcesStringFile("LevelBallPoint/LevelBall_" + lat_episodeNo);
@@ -1548,6 +1549,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         {
             int lat_EpisodeNo = 2;     // 기본 로드	
             objResEpisodeMap = Resources.Load("PrefabEpisodeMap/Episode_" + lat_EpisodeNo) as GameObject;
+            BundleManager.instance.UnloadAssetBundle(loadedEpisodeBundleNames);
 			loadedEpisodeBundleNames = string.Empty;
             strLevelBallData = Utils.GetResourcesStringFile("LevelBallPoint/LevelBall_" + lat_EpisodeNo);
         }
@@ -2053,7 +2055,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                 index = UnityEngine.Random.Range(0, RandomListWhenNoTarget.Length);
             }
 
-            if (cnt > 0)
+            if (cnt >= 0)
             {
                 listLobbyIcons[(int)RandomListWhenNoTarget[index]].GetComponent<LobbyIcon>().SetOnNoticeAndAnimation();
             }

@@ -182,7 +182,7 @@ public class PopupChristmasEventSpin : Popup
 		else
 		{
 			// Close, back and spin inputs are locked before the request; only the failure reply
-			// re-enables back-close and the spin button here.
+			// unlocks them here.
 			closeButton.SetActive(false);
 			isSpin = true;
 			MonoSingleton<PopupManager>.Instance.DisableBackCloseEvent();
@@ -227,6 +227,11 @@ public class PopupChristmasEventSpin : Popup
 		}
 		else
 		{
+			if ((bool)loopSound)
+			{
+				loopSound.Stop();
+			}
+			closeButton.SetActive(true);
 			MonoSingleton<PopupManager>.Instance.EnableBackCloseEvent();
 			enableButton = true;
 			isSpin = false;

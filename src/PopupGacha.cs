@@ -189,6 +189,14 @@ public class PopupGacha : Popup
 			MonoSingleton<PlayerDataManager>.Instance.RewardServerItem((ServerItemIndex)itemList[rewardedItemIndex].item_id, itemList[rewardedItemIndex].reward_count, AppEventManager.ItemEarnedBy.Random_Box);
 			MonoSingleton<UIManager>.Instance.StartCoroutine(ProcessSelectEffect());
 		}
+		else
+		{
+			for (int i = 0; i < ButtonStates.Length; i++)
+			{
+				UpdateButtonStates(i, ButtonState.Select);
+			}
+			MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupConnectionLost);
+		}
 	}
 
 	private void OnNetworkCompleteADButton(ResPacketGachaResult res)
@@ -211,6 +219,15 @@ public class PopupGacha : Popup
 			rewardedList.Add(rewardedInfo);
 			MonoSingleton<PlayerDataManager>.Instance.RewardServerItem((ServerItemIndex)itemList[rewardedItemIndex].item_id, itemList[rewardedItemIndex].reward_count, AppEventManager.ItemEarnedBy.Random_Box);
 			MonoSingleton<UIManager>.Instance.StartCoroutine(ProcessADEffect());
+		}
+		else
+		{
+			// The boxes offer the ad again, as before it was watched.
+			for (int i = 0; i < ButtonStates.Length; i++)
+			{
+				UpdateButtonStates(i, (i == firstOpenedBoxIndex) ? ButtonState.Hide : ButtonState.AD);
+			}
+			MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupConnectionLost);
 		}
 	}
 
@@ -353,6 +370,11 @@ public class PopupGacha : Popup
 			rewardedList.Add(rewardedInfo);
 			MonoSingleton<PlayerDataManager>.Instance.RewardServerItem((ServerItemIndex)itemList[rewardedItemIndex].item_id, itemList[rewardedItemIndex].reward_count, AppEventManager.ItemEarnedBy.Random_Box);
 			MonoSingleton<UIManager>.Instance.StartCoroutine(ProcessPurchaseEffect());
+		}
+		else
+		{
+			UpdateButtonStates(rewardedItemIndex, ButtonState.Purchase);
+			MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupConnectionLost);
 		}
 	}
 

@@ -94,7 +94,7 @@ public class SceneGretelsTree : SceneClass
 	/// <summary>
 	/// A tree of a different code is destroyed before loading. The prefab path uses CurrentTreeCode
 	/// from player data, not the treeCode argument. When the prefab is missing, the code falls back
-	/// to 1 and returns without creating a tree, so CurrentTreeObject stays null.
+	/// to tree 1.
 	/// </summary>
 	private void LoadTreeObject(int treeCode)
 	{
@@ -110,7 +110,6 @@ public class SceneGretelsTree : SceneClass
 			{
 				MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode = 1;
 				treeObj = (Resources.Load("UI/GretelsTree/Tree/Tree_" + MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode) as GameObject);
-				return;
 			}
 			treeObj = Object.Instantiate(treeObj);
 			treeObj.gameObject.SetActive(true);
@@ -413,11 +412,11 @@ public class SceneGretelsTree : SceneClass
 		if (stepIndex >= 0)
 		{
 			int randomValue = Random.Range(0, 100);
+			randomValue = Random.Range(0, MonoSingleton<ServerDataTable>.Instance.m_dicTableTree[MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode].StepDatas[stepIndex].TotalRewardWeight);
 			if (MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.currentBlockerType == TutorialBlockerType.GretelsTreeFirst)
 			{
 				randomValue = 0;
 			}
-			randomValue = Random.Range(0, MonoSingleton<ServerDataTable>.Instance.m_dicTableTree[MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode].StepDatas[stepIndex].TotalRewardWeight);
 			int accumulatedWeight = 0;
 			for (int i = 0; i < TreeObjectSpecData.MaxRewardCount; i++)
 			{

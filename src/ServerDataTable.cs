@@ -923,7 +923,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 
 			// The counters are shared by all blocks and must be zeroed so one reward's limits do
 			// not carry into the next.
-			LimitG2 = LimitG1 = Prob = 0;
+			CoolTime = LimitG2 = LimitG1 = Prob = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_KEY"))
@@ -959,7 +959,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 부스터 놀이시작 광고보상
 			adOpData	= new AdServerOptionData(AdRewardType.PlayWithItem);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			CoolTime = LimitG2 = LimitG1 = Prob = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_PLAYITEM"))
@@ -995,7 +995,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 하트팩 광고보상
 			adOpData	= new AdServerOptionData(AdRewardType.Coin);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			CoolTime = LimitG2 = LimitG1 = Prob = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_COIN"))
@@ -1033,7 +1033,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 
 			// Only the pre booster reward reads a third group limit, D1LimitGP.
 			int		LimitGP		= 0;
-			LimitGP = LimitG2 = LimitG1 = Prob = 0;
+			LimitGP = CoolTime = LimitG2 = LimitG1 = Prob = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_PRE"))

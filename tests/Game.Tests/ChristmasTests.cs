@@ -100,6 +100,7 @@ public class ChristmasTests
 			GameHost.Server.Start(GlobalSetting.ConfigData.ServerUrl);
 		}
 		Assert.True(spin != null);
+		Assert.True(spin.closeButton.activeSelf);
 		Assert.Equal(1000, World.Player.Coin);
 		Assert.Equal(1, PopupChristmasEventSpin.spinCount);
 		// With the server back, the same popup spins again.

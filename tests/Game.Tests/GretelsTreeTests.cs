@@ -110,12 +110,14 @@ public class GretelsTreeTests
 		World.NoScriptExceptions();
 	}
 
-	// Row k of a tree's table prices the water at depth k; the gauge shows depth/steps; a full tree without fruits is reset on entry.
+	// Row k of a tree's table prices the water at depth k; the gauge shows depth/steps; a full tree without fruits is reset on entry;
+	// a stored tree without a prefab shows as tree 1.
 	[Theory]
 	[InlineData(1, 0, 40, 0, Status.Plant, "0", "0/4")]
 	[InlineData(5, 4, 40, 4, Status.Start, "30", "4/5")]
 	[InlineData(5, 4, 29, 4, Status.Disabled, "30", "4/5")]
 	[InlineData(1, 4, 40, 0, Status.Plant, "0", "0/4")]
+	[InlineData(99, 2, 40, 2, Status.Start, "15", "2/4")]
 	public void EntryShowsTheButtonAndGaugeForTheDepth(int tree, int depth, int water, int shownDepth, Status status, string cost, string gauge)
 	{
 		World.Fresh(u => u.myinfo.water = water);
@@ -126,6 +128,7 @@ public class GretelsTreeTests
 		Assert.Equal(status, scene.ButtonTreePlantOrGrow.CurrentStatus);
 		Assert.Equal(cost, scene.ButtonTreePlantOrGrow.TextCost.text);
 		Assert.Equal(gauge, scene.TreeGage.TextStep.text);
+		Assert.True(shownDepth == 0 || scene.CurrentTreeObject.StepObjects[shownDepth - 1].activeSelf);
 		// A disabled button turns to Start in the frame after the water covers the cost.
 		P.RewardServerItem(ServerItemIndex.Water, 10, AppEventManager.ItemEarnedBy.Metagame__x__Tree_Reward);
 		Engine.RunFrame();
