@@ -241,6 +241,13 @@ public class GretelsTreeTests
 		Assert.Equal(0, P.CurrentTreeDepth);
 		Assert.Null(tool.CurrentTreeObject);
 		Assert.True(tree == null);
+		// Grown to the last step and reset while the grow animations still wait: no fruits open.
+		Click("Create Tree - 1", 0.1f);
+		Click("Grow", 0.1f);
+		Click("Grow", 0.1f);
+		Click("Grow", 0.1f);
+		Click("Grow", 2);
+		Assert.Null(tool.CurrentTreeObject);
 		World.NoScriptExceptions();
 	}
 }
