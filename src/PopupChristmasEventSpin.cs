@@ -174,7 +174,7 @@ public class PopupChristmasEventSpin : Popup
 		if (MonoSingleton<PlayerDataManager>.Instance.Coin < price)
 		{
 			PopupSeasonEventPack popupSeasonEventPack = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupSeasonEventPack) as PopupSeasonEventPack;
-			if ((bool)popupSeasonEventPack)
+			if (popupSeasonEventPack)
 			{
 				popupSeasonEventPack.SetPopup(1);
 			}
@@ -206,7 +206,7 @@ public class PopupChristmasEventSpin : Popup
 			// 12.25 = 3702.25 degrees.
 			int num = res.m_EVENT_SPIN.spin_no - 1;
 			StopRouletteTween();
-			if ((bool)rouletteBody && (bool)selectBar)
+			if (rouletteBody && selectBar)
 			{
 				// Rotations are added to zero, so the final angle depends only on num.
 				rouletteBody.transform.localRotation = Quaternion.identity;
@@ -227,7 +227,7 @@ public class PopupChristmasEventSpin : Popup
 		}
 		else
 		{
-			if ((bool)loopSound)
+			if (loopSound)
 			{
 				loopSound.Stop();
 			}
@@ -280,7 +280,7 @@ public class PopupChristmasEventSpin : Popup
 			int gameStage = (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game) ? MapData.main.gid : (-1);
 			MonoSingleton<AppEventManager>.Instance.SendAppEventChristmasCouponEarned(gameStage, resultNetData.m_EVENT_SPIN.reward_amount, reward);
 			PopupRewardItems popupRewardItems = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardItems) as PopupRewardItems;
-			if ((bool)popupRewardItems)
+			if (popupRewardItems)
 			{
 				popupRewardItems.SetDataForCoupon(resultNetData.m_EVENT_SPIN.reward_amount, ServerSeasonEventType.Christmas, resultNetData.m_EVENT_SPIN.multiple);
 			}
@@ -297,7 +297,7 @@ public class PopupChristmasEventSpin : Popup
 		{
 			tweenSelectBar.Kill();
 		}
-		if ((bool)loopSound)
+		if (loopSound)
 		{
 			loopSound.Stop();
 		}
@@ -368,7 +368,7 @@ public class PopupChristmasEventSpin : Popup
 		base.OnEventClose();
 		// A normal close shows the in-game coupon total at multiple 1.
 		PopupRewardItems popupRewardItems = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardItems) as PopupRewardItems;
-		if ((bool)popupRewardItems)
+		if (popupRewardItems)
 		{
 			popupRewardItems.SetDataForCoupon(MonoSingleton<ContentsEventManager>.Instance.IngameCoupon, ServerSeasonEventType.Christmas, 1);
 		}

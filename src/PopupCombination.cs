@@ -19,15 +19,15 @@ public class PopupCombination : Popup
 	public override void Start()
 	{
 		base.Start();
-		if ((bool)textTitle && strTitle != null)
+		if (textTitle && strTitle != null)
 		{
 			textTitle.text = strTitle;
 		}
-		if ((bool)textDesc && strDesc != null)
+		if (textDesc && strDesc != null)
 		{
 			textDesc.text = strDesc;
 		}
-		if ((bool)closeButton)
+		if (closeButton)
 		{
 			closeButton.SetActive(showCloseButton);
 		}

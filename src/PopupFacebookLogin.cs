@@ -67,7 +67,7 @@ public class PopupFacebookLogin : PopupCombination
 		// Input is blocked for the two seconds of the coin effect so Claim cannot start a second
 		// effect; the same EventSystem is re-enabled even if another becomes current meanwhile.
 		EventSystem currentEventSystem = EventSystem.current;
-		if ((bool)currentEventSystem)
+		if (currentEventSystem)
 		{
 			currentEventSystem.enabled = false;
 		}
@@ -77,7 +77,7 @@ public class PopupFacebookLogin : PopupCombination
 		SoundSFX.Play(SFXIndex.GetCoin);
 		yield return new WaitForSeconds(2f);
 		Object.Destroy(objCoinEffect);
-		if ((bool)currentEventSystem)
+		if (currentEventSystem)
 		{
 			currentEventSystem.enabled = true;
 		}

@@ -113,12 +113,12 @@ public class PopupGacha : Popup
 		for (int i = 0; i < itemList.Length; i++)
 		{
 			Image componentInChildren = obj[i].GetComponentInChildren<Image>();
-			if ((bool)componentInChildren)
+			if (componentInChildren)
 			{
 				componentInChildren.sprite = MonoSingleton<UIManager>.Instance.GetServerRewardItemTypeSprite((ServerItemIndex)itemList[i].item_id);
 			}
 			Text componentInChildren2 = obj[i].GetComponentInChildren<Text>();
-			if ((bool)componentInChildren2)
+			if (componentInChildren2)
 			{
 				componentInChildren2.text = PlayerDataManager.GetRewardCountValue((ServerItemIndex)itemList[i].item_id, itemList[i].reward_count);
 			}
@@ -243,7 +243,7 @@ public class PopupGacha : Popup
 		// 2.667 s roughly matches the reward reveal; the popup may be destroyed meanwhile, since
 		// these coroutines run on UIManager, hence the null check.
 		yield return new WaitForSeconds(2.667f);
-		if (!(this == null))
+		if (this != null)
 		{
 			for (int i = 0; i < ButtonStates.Length; i++)
 			{
@@ -404,7 +404,7 @@ public class PopupGacha : Popup
 		UpdateBoxStates(rewardedItemIndex, 1);
 		SoundSFX.Play(SFXIndex.RandomBoxReward);
 		yield return new WaitForSeconds(2.667f);
-		if (!(this == null))
+		if (this != null)
 		{
 			for (int i = 0; i < ButtonStates.Length; i++)
 			{
@@ -428,7 +428,7 @@ public class PopupGacha : Popup
 
 	private void UpdateBoxStates(int index, int value)
 	{
-		if (!(this == null))
+		if (this != null)
 		{
 			BoxStates[index] = value;
 			// States: 0 idle box, 1 opened with its reward shown, 2 resting box; other values
@@ -466,7 +466,7 @@ public class PopupGacha : Popup
 
 	private void UpdateButtonStates(int index, ButtonState value)
 	{
-		if (!(this == null))
+		if (this != null)
 		{
 			switch (value)
 			{

@@ -86,7 +86,7 @@ public class PopupManager : MonoSingleton<PopupManager>
 	public PopupCombination OpenCommonPopup(PopupType type, string title, string text, System.Action onClose, System.Action onOK, System.Action onCancel, bool backClose)
 	{
 		PopupCombination popup = Open(type, backClose, onClose, onOK, onCancel) as PopupCombination;
-		if ((bool)popup)
+		if (popup)
 		{
 			popup.strTitle = title;
 			popup.strDesc = text;
@@ -136,7 +136,7 @@ public class PopupManager : MonoSingleton<PopupManager>
 
 	public void SetImageBackBlockingDarken()
 	{
-		if ((bool)imageBackBlocking)
+		if (imageBackBlocking)
 		{
 			imageBackBlocking.color = colorBackDarken;
 		}
@@ -144,7 +144,7 @@ public class PopupManager : MonoSingleton<PopupManager>
 
 	public void SetImageBackBlockingLighten()
 	{
-		if ((bool)imageBackBlocking)
+		if (imageBackBlocking)
 		{
 			imageBackBlocking.color = colorBackLighten;
 		}
@@ -186,11 +186,11 @@ public class PopupManager : MonoSingleton<PopupManager>
 		{
 			Top().popup.gameObject.SetActive(true);
 		}
-		if (entry.showCoinLayer && (bool)scene)
+		if (entry.showCoinLayer && scene)
 		{
 			scene.SetCoinCurrencyUI();
 		}
-		if (entry.showCouponLayer && (bool)scene)
+		if (entry.showCouponLayer && scene)
 		{
 			scene.SetCouponCurrencyUI();
 		}
@@ -198,7 +198,7 @@ public class PopupManager : MonoSingleton<PopupManager>
 		{
 			SetImageBackBlockingLighten();
 		}
-		if ((bool)entry.popup)
+		if (entry.popup)
 		{
 			Destroy(entry.popup.gameObject);
 		}

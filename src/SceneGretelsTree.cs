@@ -98,7 +98,7 @@ public class SceneGretelsTree : SceneClass
 	/// </summary>
 	private void LoadTreeObject(int treeCode)
 	{
-		if ((bool)CurrentTreeObject && CurrentTreeObject.TreeCode != treeCode)
+		if (CurrentTreeObject && CurrentTreeObject.TreeCode != treeCode)
 		{
 			Object.Destroy(CurrentTreeObject.gameObject);
 			CurrentTreeObject = null;
@@ -135,7 +135,7 @@ public class SceneGretelsTree : SceneClass
 		if (MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.currentBlockerType != TutorialBlockerType.GretelsTreeFirst)
 		{
 			PopupGretelsPack popupGretelsPack = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupGretelsPack) as PopupGretelsPack;
-			if ((bool)popupGretelsPack)
+			if (popupGretelsPack)
 			{
 				popupGretelsPack.SetPopup(3);
 			}
@@ -156,7 +156,7 @@ public class SceneGretelsTree : SceneClass
 		else if (MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Count == 0 && CurrentTreeObject != null && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth == CurrentTreeObject.MaxGrowStep)
 		{
 			MonoSingleton<PlayerDataManager>.Instance.ResetGretelsTree();
-			if ((bool)CurrentTreeObject)
+			if (CurrentTreeObject)
 			{
 				CurrentTreeObject.DiscardTree();
 				TreeGage.ResetGage();
@@ -165,12 +165,12 @@ public class SceneGretelsTree : SceneClass
 		else if (MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Count > 0)
 		{
 			UpdateFruitsReward();
-			if ((bool)CurrentTreeObject)
+			if (CurrentTreeObject)
 			{
 				CurrentTreeObject.UpdateStatus(false);
 			}
 		}
-		else if ((bool)CurrentTreeObject)
+		else if (CurrentTreeObject)
 		{
 			CurrentTreeObject.UpdateStatus(false);
 		}
@@ -234,9 +234,9 @@ public class SceneGretelsTree : SceneClass
 		ButtonTreePlantOrGrow.gameObject.SetActive(true);
 		// The button is placed at the position for the current depth. Depths past the table reuse
 		// its last entry. For example, depth 5 with 4 positions uses index 3.
-		if ((bool)CurrentTreeObject && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth < CurrentTreeObject.MaxGrowStep)
+		if (CurrentTreeObject && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth < CurrentTreeObject.MaxGrowStep)
 		{
-			if ((bool)CurrentTreeObject)
+			if (CurrentTreeObject)
 			{
 				ButtonTreePlantOrGrow.transform.SetLocalPosition(CurrentTreeObject.PosPlantOrGrowButton[Mathf.Min(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, CurrentTreeObject.PosPlantOrGrowButton.Length - 1)].x, CurrentTreeObject.PosPlantOrGrowButton[Mathf.Min(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, CurrentTreeObject.PosPlantOrGrowButton.Length - 1)].y, 0f);
 			}
@@ -252,7 +252,7 @@ public class SceneGretelsTree : SceneClass
 			ButtonTreePlantOrGrow.transform.SetLocalPositionY(-23f);
 			ButtonTreePlantOrGrow.SetStatus(0, false, ButtonPlantStatus.Status.Plant);
 		}
-		else if ((bool)CurrentTreeObject && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth == CurrentTreeObject.MaxGrowStep)
+		else if (CurrentTreeObject && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth == CurrentTreeObject.MaxGrowStep)
 		{
 			ButtonTreePlantOrGrow.gameObject.SetActive(false);
 		}
@@ -296,7 +296,7 @@ public class SceneGretelsTree : SceneClass
 		if (MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth == 0)
 		{
 			PopupTreeList popupTreeList = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupTreeList) as PopupTreeList;
-			if ((bool)popupTreeList)
+			if (popupTreeList)
 			{
 				popupTreeList.Init(false);
 			}
@@ -449,7 +449,7 @@ public class SceneGretelsTree : SceneClass
 	private IEnumerator PlayOpenFruits(int depth)
 	{
 		GameObject effectObj = Object.Instantiate(EffectPrefabFruitsProduce[Mathf.Min(depth - 2, EffectPrefabFruitsProduce.Length - 1)]);
-		if ((bool)effectObj)
+		if (effectObj)
 		{
 			effectObj.transform.SetParent(CurrentTreeObject.transform, false);
 			effectObj.transform.SetLocalPosition(CurrentTreeObject.PosFruits[Mathf.Min(depth - 2, CurrentTreeObject.PosFruits.Length - 1)].x, CurrentTreeObject.PosFruits[Mathf.Min(depth - 2, CurrentTreeObject.PosFruits.Length - 1)].y, 0f);
@@ -471,7 +471,7 @@ public class SceneGretelsTree : SceneClass
 		DisableBackKey = true;
 		ObjBlocker.SetActive(true);
 		GameObject effectObj = Object.Instantiate(EffectPrefabFruitsGet[Mathf.Min(rewardData.step - 2, EffectPrefabFruitsGet.Length - 1)]);
-		if ((bool)effectObj)
+		if (effectObj)
 		{
 			loopSound = SoundSFX.Play(SFXIndex.GetCandyLoop, true);
 			effectObj.SetActive(true);
@@ -514,7 +514,7 @@ public class SceneGretelsTree : SceneClass
 			y = CurrentTreeObject.PosFruits[CurrentTreeObject.PosFruits.Length - 1].y;
 		}
 		fruitType = Mathf.Min(PrefabButtonFruits.Length - 1, fruitType);
-		if ((bool)ButtonFruits[fruitType])
+		if (ButtonFruits[fruitType])
 		{
 			ButtonFruits[fruitType].transform.SetParent(CurrentTreeObject.transform, false);
 			ButtonFruits[fruitType].transform.SetLocalPosition(x, y, 0f);
@@ -522,7 +522,7 @@ public class SceneGretelsTree : SceneClass
 		else
 		{
 			GameObject fruitObj = Object.Instantiate(PrefabButtonFruits[fruitType]);
-			if ((bool)fruitObj)
+			if (fruitObj)
 			{
 				fruitObj.transform.SetParent(CurrentTreeObject.transform, false);
 				fruitObj.transform.SetLocalPosition(x, y, 0f);
@@ -558,14 +558,14 @@ public class SceneGretelsTree : SceneClass
 		MonoSingleton<AppEventManager>.Instance.SendAppEventGretelsTreeReward(rewardData.step - 1, MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode, (ServerItemIndex)rewardData.rewardItemIndex, rewardData.rewardValue, unexpectedError);
 		MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Clear();
 		MonoSingleton<PlayerDataManager>.Instance.SaveTreeFruitsData();
-		if ((bool)CurrentReceiveFruitsRewardAnimator)
+		if (CurrentReceiveFruitsRewardAnimator)
 		{
 			if (enableDelay)
 			{
 				yield return new WaitForSeconds(1f);
 			}
 			CurrentReceiveFruitsRewardAnimator.SetTrigger("End");
-			if ((bool)loopSound)
+			if (loopSound)
 			{
 				loopSound.Stop();
 			}
@@ -581,7 +581,7 @@ public class SceneGretelsTree : SceneClass
 				MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.ForceTurnOffTouch();
 			}
 			PopupRewardItems popupData = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardItems, true, OnClosePopupRewardItems) as PopupRewardItems;
-			if ((bool)popupData)
+			if (popupData)
 			{
 				popupData.SetData((ServerItemIndex)rewardData.rewardItemIndex, rewardData.rewardValue);
 			}
@@ -721,7 +721,7 @@ public class SceneGretelsTree : SceneClass
 	public void ShowPopupTreeList()
 	{
 		PopupTreeList popupTreeList = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupTreeList) as PopupTreeList;
-		if ((bool)popupTreeList)
+		if (popupTreeList)
 		{
 			popupTreeList.Init(true);
 		}

@@ -54,7 +54,7 @@ public class TutorialBlockerEvent : MonoBehaviour
 
 	public void ForceTurnOnTouch()
 	{
-		if ((bool)objTouchBlocker)
+		if (objTouchBlocker)
 		{
 			objTouchBlocker.SetActive(true);
 		}
@@ -62,7 +62,7 @@ public class TutorialBlockerEvent : MonoBehaviour
 
 	public void ForceTurnOffTouch()
 	{
-		if ((bool)objTouchBlocker)
+		if (objTouchBlocker)
 		{
 			objTouchBlocker.SetActive(false);
 		}

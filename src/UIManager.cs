@@ -70,7 +70,7 @@ public class UIManager : MonoSingleton<UIManager>
 
 	public bool IsModalLoading
 	{
-		get { return (bool)objLoading && objLoading.activeSelf; }
+		get { return objLoading && objLoading.activeSelf; }
 	}
 
 	public override void Awake()
@@ -109,7 +109,7 @@ public class UIManager : MonoSingleton<UIManager>
 	public void SetCouponCurrencyMenuLayer(bool isPopupOverLayer, CouponPositionType positionType)
 	{
 		ShowLayer(objCouponLayer, isPopupOverLayer);
-		if ((bool)objCouponLayer && (int)positionType < couponPositions.Length)
+		if (objCouponLayer && (int)positionType < couponPositions.Length)
 		{
 			objCouponLayer.transform.localPosition = couponPositions[(int)positionType];
 		}
@@ -196,7 +196,7 @@ public class UIManager : MonoSingleton<UIManager>
 
 	public void ShowSceneFade(Color color)
 	{
-		if ((bool)imageSceneFade)
+		if (imageSceneFade)
 		{
 			imageSceneFade.color = color;
 			imageSceneFade.gameObject.SetActive(true);
@@ -205,7 +205,7 @@ public class UIManager : MonoSingleton<UIManager>
 
 	public void HideSceneFade()
 	{
-		if ((bool)imageSceneFade)
+		if (imageSceneFade)
 		{
 			imageSceneFade.gameObject.SetActive(false);
 		}
@@ -213,10 +213,10 @@ public class UIManager : MonoSingleton<UIManager>
 
 	private static void ShowLayer(GameObject layer, bool isPopupOverLayer)
 	{
-		if ((bool)layer)
+		if (layer)
 		{
 			layer.SetActive(true);
-			if ((bool)layer.transform.parent)
+			if (layer.transform.parent)
 			{
 				layer.transform.SetSiblingIndex(isPopupOverLayer ? layer.transform.parent.childCount - 1 : 0);
 			}
@@ -225,7 +225,7 @@ public class UIManager : MonoSingleton<UIManager>
 
 	private static void SetActive(GameObject obj, bool active)
 	{
-		if ((bool)obj)
+		if (obj)
 		{
 			obj.SetActive(active);
 		}
