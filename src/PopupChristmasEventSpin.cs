@@ -202,24 +202,20 @@ public class PopupChristmasEventSpin : Popup
 		{
 			resultNetData = res;
 			enableButton = false;
-			// spin_no is 1-based. For spin_no 3, num is 2 and the wheel adds 360*10 + 2*45 +
+			// spin_no is 1-based. For spin_no 3, slot is 2 and the wheel adds 360*10 + 2*45 +
 			// 12.25 = 3702.25 degrees.
-			int num = res.m_EVENT_SPIN.spin_no - 1;
+			int slot = res.m_EVENT_SPIN.spin_no - 1;
 			StopRouletteTween();
 			if (rouletteBody && selectBar)
 			{
-				// Rotations are added to zero, so the final angle depends only on num.
+				// Rotations are added to zero, so the final angle depends only on slot.
 				rouletteBody.transform.localRotation = Quaternion.identity;
 				selectBar.transform.localRotation = Quaternion.identity;
-				Ease p = Ease.OutCirc;
-				rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, (float)(360 * numOfRotation) + (float)num * 45f + 12.25f), duration, RotateMode.LocalAxisAdd).SetEase(p).OnComplete(delegate
-				{
-					doSpinResult();
-				});
+				rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, 360 * numOfRotation + slot * 45f + 12.25f), duration, RotateMode.LocalAxisAdd).SetEase(Ease.OutCirc).OnComplete(doSpinResult);
 				Sequence sequence = DOTween.Sequence();
-				// 10*8 + 2 = 82 ticks of 0.0625 s for num 2, then one tick back.
-				sequence.Append(selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, -36f), 0.0625f, RotateMode.LocalAxisAdd).SetLoops(numOfRotation * 8 + num));
-				sequence.SetEase(p);
+				// 10*8 + 2 = 82 ticks of 0.0625 s for slot 2, then one tick back.
+				sequence.Append(selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, -36f), 0.0625f, RotateMode.LocalAxisAdd).SetLoops(numOfRotation * MaxItem + slot));
+				sequence.SetEase(Ease.OutCirc);
 				sequence.Append(selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, 36f), 0.0625f, RotateMode.LocalAxisAdd));
 				sequence.Play();
 				SoundSFX.Play("SR_Lobby_wheel_end");
@@ -306,14 +302,13 @@ public class PopupChristmasEventSpin : Popup
 	private void DoRotateBoardTween()
 	{
 		StopRouletteTween();
-		int num = MaxItem;
 		rouletteBody.transform.localRotation = Quaternion.identity;
 		// Idle spin: 8 turns per second, linear, restarted by TweenLoopRotateCallback.
-		tweenBody = rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, (float)(360 * num)), 1f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).OnComplete(TweenLoopRotateCallback)
+		tweenBody = rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, 360 * MaxItem), 1f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).OnComplete(TweenLoopRotateCallback)
 			.SetDelay(0.01f);
 		selectBar.transform.localRotation = Quaternion.identity;
 		// 64 yoyo swings of 1/64 s each fill the same second as one body turn.
-		tweenSelectBar = selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, -36f), 1f / (float)(num * 8)).SetEase(Ease.Linear).SetLoops(num * 8, LoopType.Yoyo)
+		tweenSelectBar = selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, -36f), 1f / (MaxItem * 8)).SetEase(Ease.Linear).SetLoops(MaxItem * 8, LoopType.Yoyo)
 			.SetDelay(0.01f);
 		loopSound = SoundSFX.Play("SR_Lobby_wheel_loop");
 	}
@@ -347,12 +342,11 @@ public class PopupChristmasEventSpin : Popup
 		// R plays a local spin with a random slot; no request is sent and nothing is awarded.
 		if (UnityEngine.Input.GetKeyDown(KeyCode.R))
 		{
-			int num = UnityEngine.Random.Range(0, 8);
-			Ease p = Ease.OutCirc;
-			rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, base.transform.localRotation.z + (float)(360 * numOfRotation) + (float)num * 45f), duration, RotateMode.LocalAxisAdd).SetEase(p);
+			int slot = UnityEngine.Random.Range(0, MaxItem);
+			rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, transform.localRotation.z + 360 * numOfRotation + slot * 45f), duration, RotateMode.LocalAxisAdd).SetEase(Ease.OutCirc);
 			Sequence sequence = DOTween.Sequence();
-			sequence.Append(selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, -36f), 0.0625f, RotateMode.LocalAxisAdd).SetLoops(numOfRotation * 8 + num));
-			sequence.SetEase(p);
+			sequence.Append(selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, -36f), 0.0625f, RotateMode.LocalAxisAdd).SetLoops(numOfRotation * MaxItem + slot));
+			sequence.SetEase(Ease.OutCirc);
 			sequence.Append(selectBar.transform.DOLocalRotate(new Vector3(0f, 0f, 36f), 0.0625f, RotateMode.LocalAxisAdd));
 			sequence.Play();
 		}
