@@ -57,11 +57,10 @@ public class PopupFortuneCookie : Popup
 	{
 		// The upper bound is exclusive, so the index is 1 to 50 and keys run from
 		// "Popup_FortuneCookie_Content_1" to "..._50".
-		int num = Random.Range(1, 51);
-		fortuneIndex = num;
-		string text = "Popup_FortuneCookie_Content_" + num;
-		fortuneMessage = MonoSingleton<ServerDataTable>.Instance.GetLangValue(text);
-		MonoSingleton<ServerDataTable>.Instance.SetLangValue(fortuneContent, text);
+		fortuneIndex = Random.Range(1, 51);
+		string langKey = "Popup_FortuneCookie_Content_" + fortuneIndex;
+		fortuneMessage = MonoSingleton<ServerDataTable>.Instance.GetLangValue(langKey);
+		MonoSingleton<ServerDataTable>.Instance.SetLangValue(fortuneContent, langKey);
 	}
 
 	public void OnPressClaim()
@@ -106,12 +105,12 @@ public class PopupFortuneCookie : Popup
 				}
 				// Rows step 95 units down from the base item, e.g. the third row (i = 2) sits 190
 				// below it.
-				obj.transform.localPosition = new Vector2(baseItemPosX, ObjBaseQuestList.transform.localPosition.y - (float)(95 * i));
+				obj.transform.localPosition = new Vector2(baseItemPosX, ObjBaseQuestList.transform.localPosition.y - 95 * i);
 				obj.GetComponent<ItemsQuestList>().SetItem(i, MonoSingleton<QuestManager>.Instance.m_QuestUserData[i].index);
 				obj.SetActive(false);
 				// The delay grows with the row index, so the waits are 0.1, 0.34, 0.58 s and the
 				// reveal speeds up less as rows accumulate.
-				yield return new WaitForSeconds((float)i * 0.24f + 0.1f);
+				yield return new WaitForSeconds(i * 0.24f + 0.1f);
 				obj.SetActive(true);
 				// From() makes each row slide in from x = -220 to its placed position.
 				obj.GetComponent<RectTransform>().DOAnchorPosX(-220f, 0.44f).SetEase(Ease.OutBack)

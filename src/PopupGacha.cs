@@ -106,21 +106,21 @@ public class PopupGacha : Popup
 		SetRewards(Rewards2);
 	}
 
-	private void SetRewards(GameObject[] obj)
+	private void SetRewards(GameObject[] rewards)
 	{
 		// Reward arrays are indexed by itemList, so each must have at least as many entries as the
 		// list.
 		for (int i = 0; i < itemList.Length; i++)
 		{
-			Image componentInChildren = obj[i].GetComponentInChildren<Image>();
-			if (componentInChildren)
+			Image rewardIcon = rewards[i].GetComponentInChildren<Image>();
+			if (rewardIcon)
 			{
-				componentInChildren.sprite = MonoSingleton<UIManager>.Instance.GetServerRewardItemTypeSprite((ServerItemIndex)itemList[i].item_id);
+				rewardIcon.sprite = MonoSingleton<UIManager>.Instance.GetServerRewardItemTypeSprite((ServerItemIndex)itemList[i].item_id);
 			}
-			Text componentInChildren2 = obj[i].GetComponentInChildren<Text>();
-			if (componentInChildren2)
+			Text rewardCountText = rewards[i].GetComponentInChildren<Text>();
+			if (rewardCountText)
 			{
-				componentInChildren2.text = PlayerDataManager.GetRewardCountValue((ServerItemIndex)itemList[i].item_id, itemList[i].reward_count);
+				rewardCountText.text = PlayerDataManager.GetRewardCountValue((ServerItemIndex)itemList[i].item_id, itemList[i].reward_count);
 			}
 		}
 	}
@@ -175,10 +175,10 @@ public class PopupGacha : Popup
 			// count before SetCoin with the server's total.
 			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == 1)
 			{
-				int value = MonoSingleton<PlayerDataManager>.Instance.Coin;
+				int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
 				int reward_count = itemList[rewardedItemIndex].reward_count;
-				int value2 = res.m_GIFT_BOX_RESULT.myinfo.coin;
-				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, value, reward_count, value2, AppEventManager.ItemEarnedBy.Random_Box);
+				int coinAfter = res.m_GIFT_BOX_RESULT.myinfo.coin;
+				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
 			}
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_GIFT_BOX_RESULT.myinfo.coin);
 			RewardedInfo rewardedInfo = new RewardedInfo();
@@ -206,10 +206,10 @@ public class PopupGacha : Popup
 		{
 			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == 1)
 			{
-				int value = MonoSingleton<PlayerDataManager>.Instance.Coin;
+				int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
 				int reward_count = itemList[rewardedItemIndex].reward_count;
-				int value2 = res.m_GIFT_BOX_RESULT.myinfo.coin;
-				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, value, reward_count, value2, AppEventManager.ItemEarnedBy.Random_Box);
+				int coinAfter = res.m_GIFT_BOX_RESULT.myinfo.coin;
+				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
 			}
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_GIFT_BOX_RESULT.myinfo.coin);
 			RewardedInfo rewardedInfo = new RewardedInfo();
@@ -351,15 +351,15 @@ public class PopupGacha : Popup
 		MonoSingleton<UIManager>.Instance.HideLoading();
 		if (res != null && res.m_GIFT_BOX_RESULT != null && !res.IsError())
 		{
-			int value = MonoSingleton<PlayerDataManager>.Instance.Coin;
-			int value2 = res.m_GIFT_BOX_RESULT.myinfo.coin;
+			int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
+			int coinAfter = res.m_GIFT_BOX_RESULT.myinfo.coin;
 			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game)
 			{
-				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinConsumed(buyItem.normal_price, MapData.main.gid, value, value2, AppEventManager.CoinCategory.RandomBox, string.Format("Random Box : 1st Box"), buyItem.iid);
+				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinConsumed(buyItem.normal_price, MapData.main.gid, coinBefore, coinAfter, AppEventManager.CoinCategory.RandomBox, string.Format("Random Box : 1st Box"), buyItem.iid);
 				if (itemList[rewardedItemIndex].item_id == 1)
 				{
 					int reward_count = itemList[rewardedItemIndex].reward_count;
-					MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, value, reward_count, value2, AppEventManager.ItemEarnedBy.Random_Box);
+					MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
 				}
 			}
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_GIFT_BOX_RESULT.myinfo.coin);
