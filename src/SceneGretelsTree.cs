@@ -108,8 +108,8 @@ public class SceneGretelsTree : SceneClass
 			GameObject treeObj = Resources.Load("UI/GretelsTree/Tree/Tree_" + MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode) as GameObject;
 			if (treeObj == null)
 			{
-				MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode = 1;
-				treeObj = (Resources.Load("UI/GretelsTree/Tree/Tree_" + MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode) as GameObject);
+				MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode = BaseTreeCode;
+				treeObj = Resources.Load("UI/GretelsTree/Tree/Tree_" + MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode) as GameObject;
 			}
 			treeObj = Object.Instantiate(treeObj);
 			treeObj.gameObject.SetActive(true);

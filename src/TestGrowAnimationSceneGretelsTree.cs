@@ -33,8 +33,6 @@ public class TestGrowAnimationSceneGretelsTree : MonoBehaviour
 
     void Start()
     {
-        TreeObject[] tempTOarray = gameObject.GetComponentsInChildren<TreeObject>();
-
         // Trees already placed under this object are hidden, so only trees loaded by the buttons
         // show.
         foreach (TreeObject t in gameObject.GetComponentsInChildren<TreeObject>())
@@ -43,19 +41,19 @@ public class TestGrowAnimationSceneGretelsTree : MonoBehaviour
         }
 
         MaxTree = 0;
-        GameObject tempGO = null;
+        GameObject treePrefab = null;
 
         // Counts Tree_1, Tree_2, ... in Resources up to the first missing one. With Tree_1..Tree_3
         // present and Tree_4 missing, MaxTree is 3 even if Tree_5 exists.
         do
         {
-            tempGO = Resources.Load("UI/GretelsTree/Tree/Tree_" + (MaxTree + 1)) as GameObject;
-            if (tempGO != null)
+            treePrefab = Resources.Load("UI/GretelsTree/Tree/Tree_" + (MaxTree + 1)) as GameObject;
+            if (treePrefab != null)
             {
                 MaxTree++;
             }
         }
-        while (tempGO != null);
+        while (treePrefab != null);
     }
 
     void Update()
@@ -79,16 +77,16 @@ public class TestGrowAnimationSceneGretelsTree : MonoBehaviour
 
         if (!CurrentTreeObject)
         {
-            GameObject tempTreeOObj = Resources.Load("UI/GretelsTree/Tree/Tree_" + treeCode) as GameObject;
-            if (tempTreeOObj != null)
+            GameObject treeObj = Resources.Load("UI/GretelsTree/Tree/Tree_" + treeCode) as GameObject;
+            if (treeObj != null)
             {
-                tempTreeOObj = Instantiate<GameObject>(tempTreeOObj);
+                treeObj = Instantiate<GameObject>(treeObj);
 
-                tempTreeOObj.gameObject.SetActive(true);
-                tempTreeOObj.gameObject.transform.SetParent(MainPanelTransform, false);
-                tempTreeOObj.transform.localPosition = Vector3.zero;
+                treeObj.gameObject.SetActive(true);
+                treeObj.gameObject.transform.SetParent(MainPanelTransform, false);
+                treeObj.transform.localPosition = Vector3.zero;
 
-                CurrentTreeObject = tempTreeOObj.GetComponent<TreeObject>();
+                CurrentTreeObject = treeObj.GetComponent<TreeObject>();
             }
         }
     }
@@ -168,17 +166,17 @@ public class TestGrowAnimationSceneGretelsTree : MonoBehaviour
     {
         // Prefab and position use index depth - 2, capped at the last entry: depth 2 uses entry 0,
         // depth 10 with three prefabs uses entry 2.
-        GameObject Obj = Instantiate<GameObject>(EffectPrefabFruitsProduce[Mathf.Min(depth - 2, EffectPrefabFruitsProduce.Length - 1)]);
+        GameObject effectObj = Instantiate<GameObject>(EffectPrefabFruitsProduce[Mathf.Min(depth - 2, EffectPrefabFruitsProduce.Length - 1)]);
 
-        if (Obj)
+        if (effectObj)
         {
-            Obj.transform.SetParent(CurrentTreeObject.transform, false);
-            Obj.transform.SetLocalPosition(CurrentTreeObject.PosFruits[Mathf.Min(depth - 2, CurrentTreeObject.PosFruits.Length - 1)].x, CurrentTreeObject.PosFruits[Mathf.Min(depth - 2, CurrentTreeObject.PosFruits.Length - 1)].y, 0);
+            effectObj.transform.SetParent(CurrentTreeObject.transform, false);
+            effectObj.transform.SetLocalPosition(CurrentTreeObject.PosFruits[Mathf.Min(depth - 2, CurrentTreeObject.PosFruits.Length - 1)].x, CurrentTreeObject.PosFruits[Mathf.Min(depth - 2, CurrentTreeObject.PosFruits.Length - 1)].y, 0);
 
             // The effect lives for one second.
             yield return new WaitForSeconds(1);
 
-            Destroy(Obj);
+            Destroy(effectObj);
         }
     }
 
