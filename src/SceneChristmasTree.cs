@@ -101,8 +101,8 @@ public class SceneChristmasTree : SceneClass
         float normalScale = 0.8f;
 
         // Milestones sit in proportion to openScore3: scores 10, 20, 40 give x = -100, 0, 200.
-        rewardMileStones[0].transform.localPosition = new Vector3(GetMileStonePosX((float)openScore1 / (float)openScore3), 0, 0);
-        rewardMileStones[1].transform.localPosition = new Vector3(GetMileStonePosX((float)openScore2 / (float)openScore3), 0, 0);
+        rewardMileStones[0].transform.localPosition = new Vector3(GetMileStonePosX((float)openScore1 / openScore3), 0, 0);
+        rewardMileStones[1].transform.localPosition = new Vector3(GetMileStonePosX((float)openScore2 / openScore3), 0, 0);
         rewardMileStones[2].transform.localPosition = new Vector3(GetMileStonePosX(1), 0, 0);
 
         rewardMileStoneTexts[0].text = openScore1.ToString();
@@ -226,7 +226,7 @@ public class SceneChristmasTree : SceneClass
     {
         PacketDataEvent eventData = MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventData();
 
-        sliderDecoCount.value = Mathf.Min((float)MonoSingleton<PlayerDataManager>.Instance.DecoScore / (float)openScore3, 1.0f);
+        sliderDecoCount.value = Mathf.Min((float)MonoSingleton<PlayerDataManager>.Instance.DecoScore / openScore3, 1.0f);
 
 
         currentBoxIndex = 0;
