@@ -223,9 +223,9 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 	{
 		// Range(0, 100) returns 0..99, so guestBonusChance acts as a percent. 30 gives a 30%
 		// chance, 100 or more always gives 1, and 0 or less always gives 0.
-		int ra = UnityEngine.Random.Range (0, 100);
+		int randomValue = UnityEngine.Random.Range (0, 100);
 
-		if (ra >= 0 && ra < MonoSingleton<ServerDataTable>.Instance.guestBonusChance) {
+		if (randomValue >= 0 && randomValue < MonoSingleton<ServerDataTable>.Instance.guestBonusChance) {
 			ViewRankingList.ranValForGuestBonus = 1;
 		} else {
 			ViewRankingList.ranValForGuestBonus = 0;
@@ -426,7 +426,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                 MonoSingleton<PlayerDataManager>.Instance.CheckAndOpenLeagueResultPopup();
             }
 
-            if ( MonoSingleton<IRVManager>.Instance.CurrentNetStatus == global::InternetReachabilityVerifier.Status.NetVerified && MonoSingleton<PlayerDataManager>.Instance.userExtraInfo.coppa_status == (int)eCOPPA_STATUS.Not_Taken_Test &&  MonoSingleton<ServerDataTable>.Instance.EnableAgeInfoPopup == 1 )
+            if ( MonoSingleton<IRVManager>.Instance.CurrentNetStatus == InternetReachabilityVerifier.Status.NetVerified && MonoSingleton<PlayerDataManager>.Instance.userExtraInfo.coppa_status == (int)eCOPPA_STATUS.Not_Taken_Test &&  MonoSingleton<ServerDataTable>.Instance.EnableAgeInfoPopup == 1 )
             {
                 MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupCoppa);
             }
@@ -492,7 +492,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                 if (ShowQuestPopup == true)
                 {
                     ShowQuestPopup = false;
-                    PopupQuestList popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupQuestList) as PopupQuestList;
+                    MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupQuestList);
                 }
 
                 if (MonoSingleton<ContentsEventManager>.Instance.IsEnableCoinSale() == true)
@@ -817,7 +817,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
             if (MonoSingleton<ServerDataTable>.Instance.EnableDorteriaCrossPromotion && CM_main.instance.isCrossPromotionSuceess && CM_main.instance.CM_SmallIcon)
             {
                 ShowLobbyIcon(LobbyIconType.CrossPromotion, true);
-                ((LobbyIconCrossPromotion)listLobbyIcons[(int)LobbyIconType.CrossPromotion].GetComponent<LobbyIconCrossPromotion>()).RefreshCrossPromotionIcon();
+                listLobbyIcons[(int)LobbyIconType.CrossPromotion].GetComponent<LobbyIconCrossPromotion>().RefreshCrossPromotionIcon();
             }
             else
             {
@@ -1043,7 +1043,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         yield return new WaitForSeconds(0.4f);
 
         // shattering effect
-        objEffect                   = Instantiate(PrefabClearLevelEffect) as GameObject;
+        objEffect                   = Instantiate(PrefabClearLevelEffect);
         if (objEffect)
         {
             // On index 0 the shatter effect lands on the first ball of this map.
@@ -1068,7 +1068,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                 listLevelBallButton[newLevelBallIndex - 1].UpdateStar(i + 1);
                 listLevelBallButton[newLevelBallIndex - 1].ImageStarObjects[i].color = colorAlpha0;
 
-				GameObject objGetStarEffect		= Instantiate(PrefabEffectGetStar) as GameObject;
+				GameObject objGetStarEffect		= Instantiate(PrefabEffectGetStar);
                 Utils.SetLayers(objGetStarEffect, listLevelBallButton[newLevelBallIndex - 1].gameObject.layer);
                 if ( objGetStarEffect )
 				{
@@ -1079,14 +1079,14 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 
 				// Each star plays the next SFXIndex after Star_Rain_1, so those entries must stay
 				// consecutive.
-				SoundSFX.Play((SFXIndex)SFXIndex.Star_Rain_1 + i);
+				SoundSFX.Play(SFXIndex.Star_Rain_1 + i);
                 yield return new WaitForSeconds(0.4f);
   
                 listLevelBallButton[newLevelBallIndex - 1].ImageStarObjects[i].color     = colorAlpha1;
 
                 if ( lobbyScene && SceneGretelsTree.IsEnableContents() && objGetStarEffect)
                 {
-                    GameObject objGetStarCandy = Instantiate(PrefabEffectGetStarCandy) as GameObject;
+                    GameObject objGetStarCandy = Instantiate(PrefabEffectGetStarCandy);
                     objGetStarCandy.transform.position = objGetStarEffect.transform.position;
                     // The candy is reparented under a lobby icon drawn by the other camera. Its
                     // position is converted through the map camera's viewport into the lobby
@@ -1445,12 +1445,11 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         if (episodeNo <= BASE_EPISODE_RES_DATA || episodeNo == EXTRA_STAGE_EPISODE)
         {
             // 리소스 처리
-            int lat_episodeNo = episodeNo;
-            objResEpisodeMap = Resources.Load("PrefabEpisodeMap/Episode_" + lat_episodeNo) as GameObject;
+            objResEpisodeMap = Resources.Load("PrefabEpisodeMap/Episode_" + episodeNo) as GameObject;
             BundleManager.instance.UnloadAssetBundle(loadedEpisodeBundleNames);
 			loadedEpisodeBundleNames = string.Empty;
 
-            strLevelBallData = Utils.GetResourcesStringFile("LevelBallPoint/LevelBall_" + lat_episodeNo);
+            strLevelBallData = Utils.GetResourcesStringFile("LevelBallPoint/LevelBall_" + episodeNo);
         }
         else
         {
@@ -1547,11 +1546,11 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         // Default로드
         if (objResEpisodeMap == null)
         {
-            int lat_EpisodeNo = 2;     // 기본 로드	
-            objResEpisodeMap = Resources.Load("PrefabEpisodeMap/Episode_" + lat_EpisodeNo) as GameObject;
+            int defaultEpisodeNo = 2;     // 기본 로드	
+            objResEpisodeMap = Resources.Load("PrefabEpisodeMap/Episode_" + defaultEpisodeNo) as GameObject;
             BundleManager.instance.UnloadAssetBundle(loadedEpisodeBundleNames);
 			loadedEpisodeBundleNames = string.Empty;
-            strLevelBallData = Utils.GetResourcesStringFile("LevelBallPoint/LevelBall_" + lat_EpisodeNo);
+            strLevelBallData = Utils.GetResourcesStringFile("LevelBallPoint/LevelBall_" + defaultEpisodeNo);
         }
 
         // 기존 프로필 프레임 삭제, 새 에피소드 불러와야하기 때문.
@@ -1573,7 +1572,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 		listLevelBallButton.Clear ();
 
         // Episode MAP 생성하고 이벤트 버튼 출력
-        this.ObjEpisodeMap = Instantiate(objResEpisodeMap) as GameObject;
+        this.ObjEpisodeMap = Instantiate(objResEpisodeMap);
         this.ObjEpisodeMap.transform.SetParent(PositionMap, false);
 
         if (episodeNo == EXTRA_STAGE_EPISODE)
@@ -1871,7 +1870,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                 if (checkPlayable && episodeNo != EXTRA_STAGE_EPISODE && ServerDataTable.IsLockedLevel((episodeNo - 1) * MapData.LEVEL_NORMAL_COUNT_PER_EPISODE + (i / 2) + 1))
                     continue;
 
-                GameObject objLevelBallNormal = Instantiate(MonoSingleton<LobbyManager>.Instance.PrefabLevelBallButtonNormal) as GameObject;
+                GameObject objLevelBallNormal = Instantiate(MonoSingleton<LobbyManager>.Instance.PrefabLevelBallButtonNormal);
                 // These gid and episode values are placeholders that LoadEpisodeMap replaces for
                 // normal balls.
                 objLevelBallNormal.GetComponent<UILevelBallButton>().SetLevelBallNormal(i/2+1, 1, false, false, false);
@@ -1910,7 +1909,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 
         // The tween writes only the local variable. The loop copies it into the content each frame
         // and runs at least once.
-        Tweener tween = DG.Tweening.DOTween.To(x => currentPositionX = x, startPositionX, endPositionX, tweenTime);
+        Tweener tween = DOTween.To(x => currentPositionX = x, startPositionX, endPositionX, tweenTime);
 
         do
         {
