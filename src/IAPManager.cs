@@ -1,7 +1,6 @@
 using UnityEngine.Purchasing;
 using System;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 using System.Collections.Generic;
 using JsonFx.Json;
 using System.Linq;
@@ -209,11 +208,11 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 
 	private bool IsSubscription(string id)
 	{
-		if (id == productIds[(int)IAPManager.StoreProductType.Membership1] ||
-			id == productIds[(int)IAPManager.StoreProductType.Membership2] ||
-			id == productIds[(int)IAPManager.StoreProductType.Membership3] ||
-			id == productIds[(int)IAPManager.StoreProductType.Membership4] ||
-			id == productIds[(int)IAPManager.StoreProductType.Membership5])
+		if (id == productIds[(int)StoreProductType.Membership1] ||
+			id == productIds[(int)StoreProductType.Membership2] ||
+			id == productIds[(int)StoreProductType.Membership3] ||
+			id == productIds[(int)StoreProductType.Membership4] ||
+			id == productIds[(int)StoreProductType.Membership5])
 			return true;
 		else
 			return false;
@@ -254,7 +253,7 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 		return m_Controller.products.WithStoreSpecificID(productIds[storeIdIndex]);
 	}
 
-	public bool BuySubscription(int subscriptionId, System.Action<PurchaseEventArgs> success, System.Action<PurchaseFailureReason> fail)
+	public bool BuySubscription(int subscriptionId, Action<PurchaseEventArgs> success, Action<PurchaseFailureReason> fail)
 	{
 		if (null == m_Controller) return false;
 		m_PurchaseInProgress = true;
@@ -264,7 +263,7 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 		return true;
 	}
 
-	public bool BuyProduct(string productId, System.Action<PurchaseEventArgs> success, System.Action<PurchaseFailureReason> fail)
+	public bool BuyProduct(string productId, Action<PurchaseEventArgs> success, Action<PurchaseFailureReason> fail)
 	{
 		if (null == m_Controller) return false;
 		m_PurchaseInProgress = true;
@@ -274,7 +273,7 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 		return true;
 	}
 
-	public bool BuyProduct(int storeIdIndex, System.Action<PurchaseEventArgs> success, System.Action<PurchaseFailureReason> fail)
+	public bool BuyProduct(int storeIdIndex, Action<PurchaseEventArgs> success, Action<PurchaseFailureReason> fail)
 	{
 		if (null == m_Controller) return false;
 		m_PurchaseInProgress = true;
@@ -312,15 +311,11 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 		for (int i = 0; i < m_Controller.products.all.Length; ++i)
 		{
 			Product item = m_Controller.products.all[i];
-			string productInfo = string.Format("{0} - {1} - {2}"
-											   , item.metadata.localizedTitle
-											   , item.metadata.localizedPriceString
-											   , item.hasReceipt ? "Y" : "N");
 			if (i >= (int)StoreProductType.Membership1 && i <= (int)StoreProductType.Membership5 && item.hasReceipt)
 			{
                 string intro_json = (introductory_info_dict == null || !introductory_info_dict.ContainsKey(item.definition.storeSpecificId)) ? null : introductory_info_dict[item.definition.storeSpecificId];
-                SubscriptionManager p = new SubscriptionManager(item, intro_json);
-                SubscriptionInfo info = p.getSubscriptionInfo();
+                SubscriptionManager subscriptionManager = new SubscriptionManager(item, intro_json);
+                SubscriptionInfo info = subscriptionManager.getSubscriptionInfo();
                 if (info.isSubscribed() == Result.True && info.isCancelled() == Result.False && info.isExpired() == Result.False)
                 {
                     subscriptionStatus = 1;
@@ -358,7 +353,7 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 		return PurchaseProcessingResult.Complete;
 	}
 
-	public void OnPurchaseFailed(Product item, PurchaseFailureReason r)
+	public void OnPurchaseFailed(Product item, PurchaseFailureReason reason)
 	{
 		MonoSingleton<UIManager>.Instance.HideLoading();
 
@@ -366,35 +361,35 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 
 		if (actionPurchaseFail != null)
 		{
-			actionPurchaseFail(r);
+			actionPurchaseFail(reason);
 		}
 	}
 
 	public void OnInitializeFailed(InitializationFailureReason error)
 	{
-		PurchaseFailureReason r = PurchaseFailureReason.Unknown;
+		PurchaseFailureReason reason = PurchaseFailureReason.Unknown;
 		switch (error)
 		{
 			case InitializationFailureReason.AppNotKnown:
 				{
-					r = PurchaseFailureReason.Unknown;
+					reason = PurchaseFailureReason.Unknown;
 					break;
 				}
 			case InitializationFailureReason.NoProductsAvailable:
 				{
-					r = PurchaseFailureReason.ProductUnavailable;
+					reason = PurchaseFailureReason.ProductUnavailable;
 					break;
 				}
 			case InitializationFailureReason.PurchasingUnavailable:
 				{
-					r = PurchaseFailureReason.PurchasingUnavailable;
+					reason = PurchaseFailureReason.PurchasingUnavailable;
 					break;
 				}
 		}
 
 		if (actionPurchaseFail != null)
 		{
-			actionPurchaseFail(r);
+			actionPurchaseFail(reason);
 		}
 	}
 
@@ -413,13 +408,6 @@ public class IAPManager : MonoSingleton<IAPManager>, IStoreListener
 				for (int i = 0; i < m_Controller.products.all.Length; ++i)
 				{
 					Product item = m_Controller.products.all[i];
-					string productInfo = string.Format("{0} - {1} - {2} - {3} - {4}"
-												, item.metadata.localizedTitle
-												, item.metadata.localizedPriceString
-												, item.hasReceipt
-												, item.transactionID
-												, item.receipt);
-
 					if (i >= (int)StoreProductType.ADFree1 && i <= (int)StoreProductType.ADFree3 && item.hasReceipt)
 					{
 						ReqPacketControlBuyPackage req = new ReqPacketControlBuyPackage();
