@@ -32,21 +32,21 @@ public class PushCustomDataManager : Singleton<PushCustomDataManager>
             switch ((PushCustomPopupType)pushCustomData.type)
             {
                 case PushCustomPopupType.OneMoreBetterBuyCoin:
-                    PopupShopSalesCoinByPush popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupSecretSale, true, null, null, null, false, false, false, false, false) as PopupShopSalesCoinByPush;
+                    PopupShopSalesCoinByPush popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupSecretSale) as PopupShopSalesCoinByPush;
                     popup.SetData(pushCustomData.item);
                     break;
                 case PushCustomPopupType.BoosterPack:
-                    // Only item indices 7, 8 and 9 open the booster popup. Any other item opens
-                    // nothing, yet the request is still cleared below.
-                    if (pushCustomData.item == 8 || pushCustomData.item == 9 || pushCustomData.item == 7)
+                    // Only the hammer, crane and candy pack boosters open the booster popup. Any
+                    // other item opens nothing, yet the request is still cleared below.
+                    if (pushCustomData.item == (int)ServerItemIndex.BoosterCrane || pushCustomData.item == (int)ServerItemIndex.BoosterCandyPack || pushCustomData.item == (int)ServerItemIndex.BoosterHammer)
                     {
-                        PopupBoosterPack popupBooster = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupBoosterPack2, true, null, null, null, false, false, false, false, false) as PopupBoosterPack;
+                        PopupBoosterPack popupBooster = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupBoosterPack2) as PopupBoosterPack;
                         popupBooster.SetPopup(ServerDataTable.GetBoosterTypeFromServerItemIndex((ServerItemIndex)pushCustomData.item), true);
                     }
                     break;
 
                 case PushCustomPopupType.ShopCoin2:
-                    MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupCoinShop2, true, null, null, null, false, false, false, false, false);
+                    MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupCoinShop2);
                     break;
             }
 
