@@ -130,9 +130,9 @@ public class PopupGacha : Popup
 		rewardedItemIndex = index;
 		SoundSFX.Play(SFXIndex.ButtonClick);
 		int rewardCount = 0;
-		// Only item id 1 passes a reward count to the server, which then returns the new coin
+		// Only a coin reward passes a reward count to the server, which then returns the new coin
 		// total.
-		if (itemList[rewardedItemIndex].item_id == 1)
+		if (itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 		{
 			rewardCount = itemList[rewardedItemIndex].reward_count;
 		}
@@ -148,11 +148,11 @@ public class PopupGacha : Popup
 			NetRequestGachaResult.Request(rewardCount, 0, OnNetworkCompleteSelectButton);
 			return;
 		}
-		// Offline, a coin reward is swapped for one of item 16 and both reward displays are
+		// Offline, a coin reward is swapped for one life and both reward displays are
 		// redrawn so the box shows what is actually granted.
-		if (itemList[rewardedItemIndex].item_id == 1)
+		if (itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 		{
-			itemList[rewardedItemIndex].item_id = 16;
+			itemList[rewardedItemIndex].item_id = (int)ServerItemIndex.Life;
 			itemList[rewardedItemIndex].reward_count = 1;
 			SetRewards(Rewards1);
 			SetRewards(Rewards2);
@@ -173,7 +173,7 @@ public class PopupGacha : Popup
 		{
 			// Coin-earned analytics are sent only in the game scene, comparing the local coin
 			// count before SetCoin with the server's total.
-			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == 1)
+			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 			{
 				int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
 				int reward_count = itemList[rewardedItemIndex].reward_count;
@@ -204,7 +204,7 @@ public class PopupGacha : Popup
 		MonoSingleton<UIManager>.Instance.HideLoading();
 		if (res != null && res.m_GIFT_BOX_RESULT != null && !res.IsError())
 		{
-			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == 1)
+			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 			{
 				int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
 				int reward_count = itemList[rewardedItemIndex].reward_count;
@@ -275,7 +275,7 @@ public class PopupGacha : Popup
 		}
 		rewardedItemIndex = index;
 		int rewardCount = 0;
-		if (itemList[rewardedItemIndex].item_id == 1)
+		if (itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 		{
 			rewardCount = itemList[rewardedItemIndex].reward_count;
 		}
@@ -309,7 +309,7 @@ public class PopupGacha : Popup
 				rewardedItemIndex = index;
 				SoundSFX.Play(SFXIndex.ButtonClick);
 				int rewardCount = 0;
-				if (itemList[rewardedItemIndex].item_id == 1)
+				if (itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 				{
 					rewardCount = itemList[rewardedItemIndex].reward_count;
 				}
@@ -324,9 +324,9 @@ public class PopupGacha : Popup
 				}
 				else
 				{
-					if (itemList[rewardedItemIndex].item_id == 1)
+					if (itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 					{
-						itemList[rewardedItemIndex].item_id = 16;
+						itemList[rewardedItemIndex].item_id = (int)ServerItemIndex.Life;
 						itemList[rewardedItemIndex].reward_count = 1;
 						SetRewards(Rewards1);
 						SetRewards(Rewards2);
@@ -356,7 +356,7 @@ public class PopupGacha : Popup
 			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game)
 			{
 				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinConsumed(buyItem.normal_price, MapData.main.gid, coinBefore, coinAfter, AppEventManager.CoinCategory.RandomBox, string.Format("Random Box : 1st Box"), buyItem.iid);
-				if (itemList[rewardedItemIndex].item_id == 1)
+				if (itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 				{
 					int reward_count = itemList[rewardedItemIndex].reward_count;
 					MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);

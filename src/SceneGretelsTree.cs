@@ -147,7 +147,7 @@ public class SceneGretelsTree : SceneClass
 		if (MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.currentBlockerType == TutorialBlockerType.GretelsTreeFirst)
 		{
 			MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Clear();
-			MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Add(new TreeFruitReward(4, 21, 220));
+			MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Add(new TreeFruitReward(4, (int)ServerItemIndex.Water, 220));
 			MonoSingleton<PlayerDataManager>.Instance.SetGretelsTreeStatus(1, 4);
 			LoadTreeObject(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode);
 			CurrentTreeObject.UpdateStatus(false);
@@ -482,11 +482,11 @@ public class SceneGretelsTree : SceneClass
 		MonoSingleton<QuestManager>.Instance.Process(QuestType.GretelsTreeRecvFruit);
 		AppEventManager.m_TempBox.lastRewardItemIndex = rewardData.rewardItemIndex;
 		AppEventManager.m_TempBox.lastRewardCount = rewardData.rewardValue;
-		// Only item index 1 with a positive value goes through the network request. Every other
+		// Only a coin reward with a positive value goes through the network request. Every other
 		// reward completes locally, with the one-second delay enabled.
-		if (rewardData.rewardValue > 0 && rewardData.rewardItemIndex == 1)
+		if (rewardData.rewardValue > 0 && rewardData.rewardItemIndex == (int)ServerItemIndex.Coin)
 		{
-			NetRequestMetaGame.RequestRewardItem(1, rewardData.rewardValue, WaitNetworkRewardItemCoin);
+			NetRequestMetaGame.RequestRewardItem((int)ServerItemIndex.Coin, rewardData.rewardValue, WaitNetworkRewardItemCoin);
 		}
 		else
 		{
@@ -633,14 +633,14 @@ public class SceneGretelsTree : SceneClass
 		if (res != null && !res.IsError())
 		{
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_META_REWARD.myinfo.coin);
-			StartCoroutine(CompleteReceiveRewardItem(new TreeFruitReward(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, 1, MonoSingleton<PlayerDataManager>.Instance.Coin - coin), false));
+			StartCoroutine(CompleteReceiveRewardItem(new TreeFruitReward(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, (int)ServerItemIndex.Coin, MonoSingleton<PlayerDataManager>.Instance.Coin - coin), false));
 		}
 		else
 		{
 			// When the request fails or the response reports an error, the flow still completes
 			// with this substitute reward and flags unexpectedError. Fruits are cleared and the
 			// screen is unblocked either way.
-			StartCoroutine(CompleteReceiveRewardItem(new TreeFruitReward(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, 16, 1), false, true));
+			StartCoroutine(CompleteReceiveRewardItem(new TreeFruitReward(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, (int)ServerItemIndex.Life, 1), false, true));
 		}
 	}
 

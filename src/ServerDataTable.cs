@@ -131,7 +131,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 	public	int	subscriberMoveDiscount					= 1;			// 구독자 이동건 할인 0:적용 1:미적용
 	public	int QuestStartLevel							= 30;
 	public	int ResetQuestLimitDay						= 7;
-	public	int QuestAllCelarRewardItemIndex			= 21;
+	public	int QuestAllCelarRewardItemIndex			= (int)ServerItemIndex.Water;
 	public	int QuestAllClearRewardCount				= 300;
 	public	int ResetQuestCoolTimeHour					= 24;
 	public	int DailyBonusLevelNotiMinDay				= 3;

@@ -151,7 +151,7 @@ public class TestGrowAnimationSceneGretelsTree : MonoBehaviour
         // UpdateStatus, before fruit appears.
         yield return new WaitForSeconds(CurrentTreeObject.ObjCurrentStep.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).length);
 
-	    if (MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth >= 2) OpenFruitsReward(1, 1);
+	    if (MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth >= 2) OpenFruitsReward((int)ServerItemIndex.Coin, 1);
     }
 
 	private void OpenFruitsReward(int rewardType, int rewardValue)
