@@ -773,7 +773,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
             ShowLobbyIcon(LobbyIconType.CommonSeasonEventSpin, true);
             listLobbyIcons[(int)LobbyIconType.CommonSeasonEventSpin].GetComponent<LobbyIconSeasonEventSpin>().Refresh(LobbyIconSeasonEventSpinType.Valentine);
         }
-        else if(eventIndex >= 5 && eventIndex <= 9)
+        else if((int)SeasonEventType.WORLDTOUR <= eventIndex && eventIndex <= (int)SeasonEventType.LGTU)
         {
             // Season index 5..9 maps to spin type 1..5. Index 7 gives 1 + 2 = 3.
             LobbyIconSeasonEventSpinType targetSpinType = (LobbyIconSeasonEventSpinType)((1 + (eventIndex - 5)));
@@ -876,7 +876,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 
         // Check season event sale package ----------------------------------------------------------
         int currentSeasonEventIndex = MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex();
-        if (currentSeasonEventIndex == 2)
+        if (currentSeasonEventIndex == (int)SeasonEventType.TREE)
         {
             ShowLobbyIcon(LobbyIconType.SeasonEventSalePackage ,true);
             listLobbyIcons[(int)LobbyIconType.SeasonEventSalePackage].GetComponent<LobbyIconSeasonEventPack>().Refresh(LobbyIconSeasonEventPackType.Christmas);
@@ -899,7 +899,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
             ShowLobbyIcon(LobbyIconType.SeasonEventSalePackage, true);
             listLobbyIcons[(int)LobbyIconType.SeasonEventSalePackage].GetComponent<LobbyIconSeasonEventPack>().Refresh(LobbyIconSeasonEventPackType.Valentine);
         }
-        else if(currentSeasonEventIndex >= 5 && currentSeasonEventIndex <= 9)
+        else if((int)SeasonEventType.WORLDTOUR <= currentSeasonEventIndex && currentSeasonEventIndex <= (int)SeasonEventType.LGTU)
         {
             // Season index 5..9 maps to pack type 3..7. Index 5 gives 3.
             LobbyIconSeasonEventPackType targetSpinType = (LobbyIconSeasonEventPackType)((3 + (currentSeasonEventIndex - 5)));
@@ -1235,7 +1235,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                     MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupValentineEventSpin);
 
                 }
-                else if(currentSeasonEventIndex >= 5 && currentSeasonEventIndex <= 9)
+                else if((int)SeasonEventType.WORLDTOUR <= currentSeasonEventIndex && currentSeasonEventIndex <= (int)SeasonEventType.LGTU)
                 {
                     MonoSingleton<PlayerDataManager>.Instance.SaveStepSpinDateToToday();
 
