@@ -148,7 +148,7 @@ public class SceneGretelsTree : SceneClass
 		{
 			MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Clear();
 			MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Add(new TreeFruitReward(4, (int)ServerItemIndex.Water, 220));
-			MonoSingleton<PlayerDataManager>.Instance.SetGretelsTreeStatus(1, 4);
+			MonoSingleton<PlayerDataManager>.Instance.SetGretelsTreeStatus(BaseTreeCode, 4);
 			LoadTreeObject(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode);
 			CurrentTreeObject.UpdateStatus(false);
 			UpdateFruitsReward();
