@@ -338,7 +338,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         
         isInit = true;
 
-        if (MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() == 2)
+        if (MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() == (int)SeasonEventType.TREE)
         {
             ShowLobbyIcon(LobbyIconType.ChristmasEvent, true);
         }
@@ -347,7 +347,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
             ShowLobbyIcon(LobbyIconType.ChristmasEvent, false);
         }
         
-        if (SceneGretelsTree.DidTutorial() && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode == 1 && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth == 4)
+        if (SceneGretelsTree.DidTutorial() && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeCode == SceneGretelsTree.BaseTreeCode && MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth == 4)
         {
             if (MonoSingleton<PlayerDataManager>.Instance.OpenedTreeFruitsRewards.Count == 0)
             {
@@ -364,7 +364,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         // from a shortcut.
         if ( !MonoSingleton<PlayerDataManager>.Instance.SkippedLobbyPopup && UIManager.ShortCutStartIndex == 0)
         {
-            if (MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() == 2)
+            if (MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() == (int)SeasonEventType.TREE)
             {
                 PacketDataEvent curEvent = MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventData();
                 if (curEvent != null && curEvent.event_info.user_tutorial_yn == "n")
@@ -456,7 +456,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 
                 if (MonoSingleton<UIManager>.Instance.IsEnableSubscription() && MonoSingleton<IRVManager>.Instance.CurrentNetStatus == InternetReachabilityVerifier.Status.NetVerified && MonoSingleton<PlayerDataManager>.Instance.SubscriptionIndex == 0)
                 {
-                    PopupSubscription popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupSubscription, true, null, null, null, false, false, false, false, true) as PopupSubscription;
+                    PopupSubscription popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupSubscription, darkenBack: true) as PopupSubscription;
                     popup.SetPopup();
                 }
 
@@ -510,7 +510,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
                     MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupEventSpin);
                 }
 
-                if (MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() == 2)
+                if (MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() == (int)SeasonEventType.TREE)
                 {
                     PacketDataEvent curEvent = MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventData();
                     if (curEvent.event_info.user_tutorial_yn == "y")
@@ -571,7 +571,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 
             if (MonoSingleton<PlayerDataManager>.Instance.CheckFortuneCondition())
             {
-                MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupFortuneCookie, false, null, null, null, false, false, false, false, true);
+                MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupFortuneCookie, false, darkenBack: true);
             }
 
             // The start popup opens only on the first entry and only when nothing else has opened.
@@ -638,7 +638,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         else if (MonoSingleton<PlayerDataManager>.Instance.MessageCount >= 99)
         {
             TextMessageAlarmCount.transform.parent.gameObject.SetActive(true);
-            TextMessageAlarmCount.text = (99).ToString();
+            TextMessageAlarmCount.text = "99";
         }            
         else
         {
@@ -668,11 +668,11 @@ public class LobbyManager : MonoSingleton<LobbyManager>
             {
                 popup.TextMessage.font = MonoSingleton<UIManager>.Instance.GetLocalizeFont();
                 if( MonoSingleton<FacebookManager>.Instance.IsLogin )                
-                    popup.TextMessage.text = MonoSingleton<ServerDataTable>.Instance.GetLangValueParam( "Popup_GetHelpClearFB_Description", 0, 0, 0, 0, 0, 0, MonoSingleton<PlayerDataManager>.Instance.GetFacebookName( MonoSingleton<PlayerDataManager>.Instance.recvFriendHelpLevel.f_uid ), null, null, null, 0, 0, 0);
+                    popup.TextMessage.text = MonoSingleton<ServerDataTable>.Instance.GetLangValueParam( "Popup_GetHelpClearFB_Description", name: MonoSingleton<PlayerDataManager>.Instance.GetFacebookName( MonoSingleton<PlayerDataManager>.Instance.recvFriendHelpLevel.f_uid ) );
                 else
                     popup.TextMessage.text = MonoSingleton<ServerDataTable>.Instance.GetLangValue( "Popup_GetHelpClearGuest_Description");
             }
-            NetRequestHelpLevelFlag.Request( new WebCommand<ResPacketBase>.NetReqCompleteHandler ( OnCompleteNetworkHelpLevelFlag ) );
+            NetRequestHelpLevelFlag.Request( OnCompleteNetworkHelpLevelFlag );
             MonoSingleton<UIManager>.Instance.ShowLoading();
             // The help record is cleared right away, so the popup does not reopen on the next
             // lobby entry.
@@ -693,7 +693,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
             MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.StartBlockerEvent(TutorialBlockerType.GretelsTreeFirst);
         }
 
-        if (!WaitStageClearLobbyEffect && MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo > 1 && MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() >= 5 && MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() <= 9)
+        if (!WaitStageClearLobbyEffect && MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo > 1 && MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() >= (int)SeasonEventType.WORLDTOUR && MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventDataIndex() <= (int)SeasonEventType.LGTU)
         {
             if (MonoSingleton<SceneControlManager>.Instance.OldSceneType == SceneType.Game)
             {
@@ -735,7 +735,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         if (!String.IsNullOrEmpty(MonoSingleton<PlayerDataManager>.Instance.myInfo.notice.n_txt))
         {
             MonoSingleton<PopupManager>.Instance.CloseAllPopup();
-            PopupCSReward popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupCSReward, false, null, null, null, false, false, false, false, true) as PopupCSReward;
+            PopupCSReward popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupCSReward, false, darkenBack: true) as PopupCSReward;
             popup.SetPopup(MonoSingleton<PlayerDataManager>.Instance.myInfo.notice.n_txt, 
                 MonoSingleton<PlayerDataManager>.Instance.myInfo.notice.item_list);
         }

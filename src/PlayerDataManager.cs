@@ -24,7 +24,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 		// first log-in the local counts are kept rather than the server's.
 		public int water;
 		public int starCandy;
-		public int treeCode = 1;
+		public int treeCode = SceneGretelsTree.BaseTreeCode;
 		public int treeDepth;
 		public int[] treeFruits = new int[0];	// step, item, value for each opened fruit
 		public List<QuestUserData> quests = new List<QuestUserData>();
