@@ -98,8 +98,6 @@ public class SceneChristmasTree : SceneClass
         openScore2 = eventData.event_info.gift_box_info[1].open_score;
         openScore3 = eventData.event_info.gift_box_info[2].open_score;
 
-        float normalScale = 0.8f;
-
         // Milestones sit in proportion to openScore3: scores 10, 20, 40 give x = -100, 0, 200.
         rewardMileStones[0].transform.localPosition = new Vector3(GetMileStonePosX((float)openScore1 / openScore3), 0, 0);
         rewardMileStones[1].transform.localPosition = new Vector3(GetMileStonePosX((float)openScore2 / openScore3), 0, 0);
@@ -109,13 +107,8 @@ public class SceneChristmasTree : SceneClass
         rewardMileStoneTexts[1].text = openScore2.ToString();
         rewardMileStoneTexts[2].text = openScore3.ToString();
 
-        string dids = string.Empty;
-        
-
         for(int i = 0; i < decoObjs.Length; i++)
         {
-            dids += (eventData.event_info.user_deco_list[i].did + ", ");
-
             // Children from an earlier Refresh are removed so decorations and effects never stack.
             if (decoObjs[i].transform.childCount > 0)
             {
@@ -156,10 +149,10 @@ public class SceneChristmasTree : SceneClass
                 // score_type 1 adds the good effect on top of the decoration.
                 if (eventData.event_info.user_deco_list[i].score_type == 1)
                 {
-                    GameObject obj = GameObject.Instantiate(MonoSingleton<UIManager>.Instance.decoEffectGood);
-                    obj.transform.SetParent(decoObjs[i].transform);
-                    obj.transform.localPosition = Vector3.zero;
-                    obj.transform.localScale = Vector3.one;
+                    GameObject goodEffect = GameObject.Instantiate(MonoSingleton<UIManager>.Instance.decoEffectGood);
+                    goodEffect.transform.SetParent(decoObjs[i].transform);
+                    goodEffect.transform.localPosition = Vector3.zero;
+                    goodEffect.transform.localScale = Vector3.one;
                 }
                 else
                 {
@@ -203,19 +196,19 @@ public class SceneChristmasTree : SceneClass
     /// </summary>
     GameObject GetDecoPrefab(int index)
     {
-        GameObject obj = null;
+        GameObject prefab = null;
 
         switch (index)
         {
-            case 3: obj = MonoSingleton<UIManager>.Instance.deco3Prefabs; break;
-            case 6: obj = MonoSingleton<UIManager>.Instance.deco6Prefabs; break;
-            case 8: obj = MonoSingleton<UIManager>.Instance.deco8Prefabs; break;
-            case 11: obj = MonoSingleton<UIManager>.Instance.deco11Prefabs; break;
-            case 16: obj = MonoSingleton<UIManager>.Instance.deco16Prefabs; break;
-            case 17: obj = MonoSingleton<UIManager>.Instance.deco17Prefabs; break;
+            case 3: prefab = MonoSingleton<UIManager>.Instance.deco3Prefabs; break;
+            case 6: prefab = MonoSingleton<UIManager>.Instance.deco6Prefabs; break;
+            case 8: prefab = MonoSingleton<UIManager>.Instance.deco8Prefabs; break;
+            case 11: prefab = MonoSingleton<UIManager>.Instance.deco11Prefabs; break;
+            case 16: prefab = MonoSingleton<UIManager>.Instance.deco16Prefabs; break;
+            case 17: prefab = MonoSingleton<UIManager>.Instance.deco17Prefabs; break;
         }
 
-        return obj;
+        return prefab;
     }
 
     /// <summary>
@@ -224,8 +217,6 @@ public class SceneChristmasTree : SceneClass
     /// </summary>
     void RefreshUpdate()
     {
-        PacketDataEvent eventData = MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventData();
-
         sliderDecoCount.value = Mathf.Min((float)MonoSingleton<PlayerDataManager>.Instance.DecoScore / openScore3, 1.0f);
 
 
@@ -365,9 +356,7 @@ public class SceneChristmasTree : SceneClass
     /// </summary>
     private float GetMileStonePosX(float value)
     {
-        float pos = (value) * 400.0f - 200.0f;
-        
-        return pos;
+        return value * 400.0f - 200.0f;
     }
 
     public void OnPressButtonRewardBox()
