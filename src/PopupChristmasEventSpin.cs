@@ -340,7 +340,7 @@ public class PopupChristmasEventSpin : Popup
 		BGRectTransform.offsetMin = resizePosMin;
 		BGRectTransform.offsetMax = resizePosMax;
 		// R plays a local spin with a random slot; no request is sent and nothing is awarded.
-		if (UnityEngine.Input.GetKeyDown(KeyCode.R))
+		if (Input.GetKeyDown(KeyCode.R))
 		{
 			int slot = UnityEngine.Random.Range(0, MaxItem);
 			rouletteBody.transform.DOLocalRotate(new Vector3(0f, 0f, transform.localRotation.z + 360 * numOfRotation + slot * 45f), duration, RotateMode.LocalAxisAdd).SetEase(Ease.OutCirc);

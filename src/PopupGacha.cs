@@ -176,9 +176,8 @@ public class PopupGacha : Popup
 			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 			{
 				int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
-				int reward_count = itemList[rewardedItemIndex].reward_count;
 				int coinAfter = res.m_GIFT_BOX_RESULT.myinfo.coin;
-				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
+				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, itemList[rewardedItemIndex].reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
 			}
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_GIFT_BOX_RESULT.myinfo.coin);
 			RewardedInfo rewardedInfo = new RewardedInfo();
@@ -207,9 +206,8 @@ public class PopupGacha : Popup
 			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game && itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 			{
 				int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
-				int reward_count = itemList[rewardedItemIndex].reward_count;
 				int coinAfter = res.m_GIFT_BOX_RESULT.myinfo.coin;
-				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
+				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, itemList[rewardedItemIndex].reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
 			}
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_GIFT_BOX_RESULT.myinfo.coin);
 			RewardedInfo rewardedInfo = new RewardedInfo();
@@ -355,11 +353,10 @@ public class PopupGacha : Popup
 			int coinAfter = res.m_GIFT_BOX_RESULT.myinfo.coin;
 			if (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game)
 			{
-				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinConsumed(buyItem.normal_price, MapData.main.gid, coinBefore, coinAfter, AppEventManager.CoinCategory.RandomBox, string.Format("Random Box : 1st Box"), buyItem.iid);
+				MonoSingleton<AppEventManager>.Instance.SendAppEventCoinConsumed(buyItem.normal_price, MapData.main.gid, coinBefore, coinAfter, AppEventManager.CoinCategory.RandomBox, "Random Box : 1st Box", buyItem.iid);
 				if (itemList[rewardedItemIndex].item_id == (int)ServerItemIndex.Coin)
 				{
-					int reward_count = itemList[rewardedItemIndex].reward_count;
-					MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
+					MonoSingleton<AppEventManager>.Instance.SendAppEventCoinEarned(MapData.main.gid, coinBefore, itemList[rewardedItemIndex].reward_count, coinAfter, AppEventManager.ItemEarnedBy.Random_Box);
 				}
 			}
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_GIFT_BOX_RESULT.myinfo.coin);
