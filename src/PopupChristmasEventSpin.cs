@@ -103,11 +103,11 @@ public class PopupChristmasEventSpin : Popup
 		}
 		// With multiple10Count 5, spins 1 to 4 are ×2 and spin 5 is ×10, after which spinCount
 		// wraps to 1.
-		multiple = ((spinCount < multiple10Count) ? 2 : 10);
+		multiple = (spinCount < multiple10Count) ? 2 : 10;
 		SetSanta();
 		if (currentSeaonEventData.event_info.spin_price != null && currentSeaonEventData.event_info.spin_price.Length > 0)
 		{
-			price = ((multiple != 10) ? currentSeaonEventData.event_info.spin_price[currentSeaonEventData.event_info.user_tier - 1].multiple_2_price : currentSeaonEventData.event_info.spin_price[currentSeaonEventData.event_info.user_tier - 1].multiple_10_price);
+			price = (multiple != 10) ? currentSeaonEventData.event_info.spin_price[currentSeaonEventData.event_info.user_tier - 1].multiple_2_price : currentSeaonEventData.event_info.spin_price[currentSeaonEventData.event_info.user_tier - 1].multiple_10_price;
 		}
 		ingameEarnedCouponText.text = MonoSingleton<ContentsEventManager>.Instance.IngameCoupon.ToString();
 		coinText.text = price.ToString();
@@ -248,7 +248,7 @@ public class PopupChristmasEventSpin : Popup
 		{
 			PacketDataEvent currentSeaonEventData = MonoSingleton<ServerDataTable>.Instance.GetCurrentSeaonEventData();
 			// The coupon total is written to both player data and the cached season event data.
-			MonoSingleton<PlayerDataManager>.Instance.Coupon = (currentSeaonEventData.event_info.user_coupon = resultNetData.m_EVENT_SPIN.user_coupon);
+			MonoSingleton<PlayerDataManager>.Instance.Coupon = currentSeaonEventData.event_info.user_coupon = resultNetData.m_EVENT_SPIN.user_coupon;
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(resultNetData.m_EVENT_SPIN.myinfo.coin);
 			// Closes without the override, which would open the in-game coupon summary instead of
 			// the spin reward.
@@ -273,7 +273,7 @@ public class PopupChristmasEventSpin : Popup
 				MonoSingleton<AppEventManager>.Instance.SendAppEventChristmasPlayerScore(AppEventManager.ChristmasPlayerCouponScoreType.Spin_X2);
 			}
 			// Outside the game scene the stage is reported as -1.
-			int gameStage = (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game) ? MapData.main.gid : (-1);
+			int gameStage = (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game) ? MapData.main.gid : -1;
 			MonoSingleton<AppEventManager>.Instance.SendAppEventChristmasCouponEarned(gameStage, resultNetData.m_EVENT_SPIN.reward_amount, reward);
 			PopupRewardItems popupRewardItems = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardItems) as PopupRewardItems;
 			if (popupRewardItems)
