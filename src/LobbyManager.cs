@@ -776,7 +776,7 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         else if((int)SeasonEventType.WORLDTOUR <= eventIndex && eventIndex <= (int)SeasonEventType.LGTU)
         {
             // Season index 5..9 maps to spin type 1..5. Index 7 gives 1 + 2 = 3.
-            LobbyIconSeasonEventSpinType targetSpinType = (LobbyIconSeasonEventSpinType)((1 + (eventIndex - 5)));
+            LobbyIconSeasonEventSpinType targetSpinType = (LobbyIconSeasonEventSpinType)(1 + (eventIndex - 5));
             ShowLobbyIcon(LobbyIconType.CommonSeasonEventSpin, true);
             listLobbyIcons[(int)LobbyIconType.CommonSeasonEventSpin].GetComponent<LobbyIconSeasonEventSpin>().Refresh(targetSpinType);
         }
@@ -902,9 +902,9 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         else if((int)SeasonEventType.WORLDTOUR <= currentSeasonEventIndex && currentSeasonEventIndex <= (int)SeasonEventType.LGTU)
         {
             // Season index 5..9 maps to pack type 3..7. Index 5 gives 3.
-            LobbyIconSeasonEventPackType targetSpinType = (LobbyIconSeasonEventPackType)((3 + (currentSeasonEventIndex - 5)));
+            LobbyIconSeasonEventPackType targetPackType = (LobbyIconSeasonEventPackType)(3 + (currentSeasonEventIndex - 5));
             ShowLobbyIcon(LobbyIconType.SeasonEventSalePackage, true);
-            listLobbyIcons[(int)LobbyIconType.SeasonEventSalePackage].GetComponent<LobbyIconSeasonEventPack>().Refresh(targetSpinType);
+            listLobbyIcons[(int)LobbyIconType.SeasonEventSalePackage].GetComponent<LobbyIconSeasonEventPack>().Refresh(targetPackType);
         }
         else
         {
@@ -1381,10 +1381,10 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         yield return new WaitForEndOfFrame();
         if(ObjPlayerProfile && ObjPlayerProfile.GetComponent<Canvas>() == null)
         {
-            Canvas profileFrameUser = ObjPlayerProfile.AddComponent<Canvas>();
+            Canvas profileCanvas = ObjPlayerProfile.AddComponent<Canvas>();
             Canvas.ForceUpdateCanvases();
-            profileFrameUser.overrideSorting = true;
-            profileFrameUser.sortingOrder = 6;
+            profileCanvas.overrideSorting = true;
+            profileCanvas.sortingOrder = 6;
         }
         
     }
@@ -1554,9 +1554,9 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         }
 
         // 기존 프로필 프레임 삭제, 새 에피소드 불러와야하기 때문.
-        foreach (GameObject listProfileFrame in listFriendProfileFrames)
+        foreach (GameObject profileFrame in listFriendProfileFrames)
         {
-            Destroy(listProfileFrame);
+            Destroy(profileFrame);
         }
         listFriendProfileFrames.Clear();
 
@@ -1595,7 +1595,6 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 
        	int index = 1;
         int gid = 0;
-        int bonusLevelIndex = 0;
         // The true argument includes inactive children. Bonus balls are hidden and do not advance
         // index, so list slot i always maps to gid (episodeNo - 1) * 45 + i + 1.
         foreach (UILevelBallButton levelBallBtn in ObjEpisodeMap.GetComponentsInChildren<UILevelBallButton>(true))
