@@ -367,7 +367,7 @@ public class SceneChristmasTree : SceneClass
             return;
         }
 
-        PopupChristmasRewardBox popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupChristmasRewardBox, true) as PopupChristmasRewardBox;
+        PopupChristmasRewardBox popup = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupChristmasRewardBox) as PopupChristmasRewardBox;
 
         if (popup)
         {

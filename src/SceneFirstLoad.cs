@@ -26,6 +26,6 @@ public class SceneFirstLoad : SceneClass
         // Must follow LoadConfigData, since the version comes from ConfigData.
         Bugsnag.AppVersion = GlobalSetting.ConfigData.AppVersion;
         
-        MonoSingleton<SceneControlManager>.Instance.LoadScene(SceneType.Title , SceneChangeEffect.None, new Color(0, 0, 0, 0));
+        MonoSingleton<SceneControlManager>.Instance.LoadScene(SceneType.Title);
     }
 }

@@ -131,7 +131,7 @@ public class SceneGretelsTree : SceneClass
 		Application.targetFrameRate = GlobalSetting.FPS;
 		MonoSingleton<PopupManager>.Instance.CloseAllPopup(false);
 		ObjBlocker.SetActive(false);
-		SoundManager.PlayConnection("GretelsTree", false, 0);
+		SoundManager.PlayConnection("GretelsTree", false);
 		if (MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.currentBlockerType != TutorialBlockerType.GretelsTreeFirst)
 		{
 			PopupGretelsPack popupGretelsPack = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupGretelsPack) as PopupGretelsPack;
@@ -580,10 +580,10 @@ public class SceneGretelsTree : SceneClass
 			{
 				MonoSingleton<UIManager>.Instance.tutorialBlockerEvent.ForceTurnOffTouch();
 			}
-			PopupRewardItems popupData = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardItems, true, OnClosePopupRewardItems) as PopupRewardItems;
-			if (popupData)
+			PopupRewardItems popupRewardItems = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardItems, onClose: OnClosePopupRewardItems) as PopupRewardItems;
+			if (popupRewardItems)
 			{
-				popupData.SetData((ServerItemIndex)rewardData.rewardItemIndex, rewardData.rewardValue);
+				popupRewardItems.SetData((ServerItemIndex)rewardData.rewardItemIndex, rewardData.rewardValue);
 			}
 		}
 		UpdateTreePlantOrGrowButtonStatus();

@@ -1757,7 +1757,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 						AppEventManager.m_TempBox.isOpenedUpdatePopup	= true;
 						AppEventManager.m_TempBox.forceUpdate			= true;
 
-						PopupCombination cPopup = (PopupCombination)MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupUpdateForce, false, null, MonoSingleton<UIManager>.Instance.OnPopupForceUpdate);
+						PopupCombination cPopup = (PopupCombination)MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupUpdateForce, false, onOK: MonoSingleton<UIManager>.Instance.OnPopupForceUpdate);
 						cPopup.strDesc = GetLangValue("INGAME_FORCE_UPDATE_DESC");
 						// Returns at once, so any options after MIN_VERSION in this packet are not
 						// applied.
@@ -1950,7 +1950,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 
 	public void	RecommendUpdatePopupForPlayEpisode()
 	{
-		PopupCombination	pop		= (PopupCombination)MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupUpdate, true, null, OnPopupRecommendUpdateYes);
+		PopupCombination	pop		= (PopupCombination)MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupUpdate, onOK: OnPopupRecommendUpdateYes);
 		pop.strDesc	= "Please update the app to play new episode! Would you update the app?";
 	}
 
