@@ -34,7 +34,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 		public DateTime dailyBonusLevelDate;
 	}
 
-	private SaveData d = new SaveData();
+	private SaveData saveData = new SaveData();
 	private Dictionary<int, int> dicLevelStar = new Dictionary<int, int>();
 	private float interstitialAdStartTime;
 
@@ -60,29 +60,29 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
 	public PacketDataUserInfo myInfo
 	{
-		get { return d.login.myinfo; }
+		get { return saveData.login.myinfo; }
 		set
 		{
 			if (value.notice == null)
 			{
 				value.notice = new PacketDataNotice();
 			}
-			d.login.myinfo = value;
+			saveData.login.myinfo = value;
 			SaveLocalData();
 		}
 	}
 
-	public PacketDataUserExtraInfo userExtraInfo { get { return d.login.extra_info; } }
-	public string UserSignedKey { get { return d.login.signed_key; } }
-	public string UserSignedKeyEncrypt { get { return d.login.signed_key_encrypt; } }
+	public PacketDataUserExtraInfo userExtraInfo { get { return saveData.login.extra_info; } }
+	public string UserSignedKey { get { return saveData.login.signed_key; } }
+	public string UserSignedKeyEncrypt { get { return saveData.login.signed_key_encrypt; } }
 	public int Coin { get { return myInfo.coin; } }
 	public int LifeCount { get { return myInfo.life; } }
 	public int DecoScore { get { return myInfo.deco_score; } }
-	public int WaterCount { get { return d.water; } }
-	public int StarCandyCount { get { return d.starCandy; } }
+	public int WaterCount { get { return saveData.water; } }
+	public int StarCandyCount { get { return saveData.starCandy; } }
 	public int CurrentLevelNo { get { return Mathf.Max(1, myInfo.level); } }
 	public int CurrentEpisode { get { return (CurrentLevelNo - 1) / MapData.LEVEL_NORMAL_COUNT_PER_EPISODE + 1; } }
-	public int CurrentTreeDepth { get { return d.treeDepth; } }
+	public int CurrentTreeDepth { get { return saveData.treeDepth; } }
 
 	public int Coupon
 	{
@@ -92,8 +92,8 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
 	public int CurrentTreeCode
 	{
-		get { return d.treeCode; }
-		set { d.treeCode = value; SaveLocalData(); }
+		get { return saveData.treeCode; }
+		set { saveData.treeCode = value; SaveLocalData(); }
 	}
 
 	#region || LOG-IN / LOCAL FILE ||
@@ -106,12 +106,12 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 		}
 		// lastLogin is set only by an online log-in, so a fresh install or another account takes
 		// the server's tree resources.
-		if (d.lastLogin == default(DateTime) || d.login.myinfo.uid != data.myinfo.uid)
+		if (saveData.lastLogin == default(DateTime) || saveData.login.myinfo.uid != data.myinfo.uid)
 		{
-			d.water = data.myinfo.water;
-			d.starCandy = data.myinfo.star_candy;
+			saveData.water = data.myinfo.water;
+			saveData.starCandy = data.myinfo.star_candy;
 		}
-		d.lastLogin = DateTime.Now;
+		saveData.lastLogin = DateTime.Now;
 		recvFriendHelpLevel = data.recv_help;
 		data.recv_help = null;
 		Dictionary<int, PacketDataEvent> events = MonoSingleton<ServerDataTable>.Instance.m_dicTableEvent;
@@ -125,7 +125,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 		}
 		// Events run on the server's clock, so an offline start shows none.
 		data.event_list = null;
-		d.login = data;
+		saveData.login = data;
 		Apply();
 		SaveLocalData();
 	}
@@ -134,8 +134,8 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 	{
 		string json = LocalDataManager.GetFileContents(FILE_NAME, false);
 		SaveData saved = string.IsNullOrEmpty(json) ? null : JsonReader.Deserialize<SaveData>(json);
-		d = (saved != null) ? saved : new SaveData();
-		lastLoginDateTime = (d.lastLogin == default(DateTime)) ? DateTime.Now : d.lastLogin;
+		saveData = (saved != null) ? saved : new SaveData();
+		lastLoginDateTime = (saveData.lastLogin == default(DateTime)) ? DateTime.Now : saveData.lastLogin;
 		Apply();
 	}
 
@@ -148,14 +148,14 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 			fruits.Add(fruit.rewardItemIndex);
 			fruits.Add(fruit.rewardValue);
 		}
-		d.treeFruits = fruits.ToArray();
-		d.quests = MonoSingleton<QuestManager>.Instance.m_QuestUserData;
-		LocalDataManager.SaveFile(false, FILE_NAME, JsonWriter.Serialize(d));
+		saveData.treeFruits = fruits.ToArray();
+		saveData.quests = MonoSingleton<QuestManager>.Instance.m_QuestUserData;
+		LocalDataManager.SaveFile(false, FILE_NAME, JsonWriter.Serialize(saveData));
 	}
 
 	private void Apply()
 	{
-		PacketDataLogin login = d.login;
+		PacketDataLogin login = saveData.login;
 		if (login.myinfo.notice == null)
 		{
 			login.myinfo.notice = new PacketDataNotice();
@@ -189,11 +189,11 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 			}
 		}
 		OpenedTreeFruitsRewards.Clear();
-		for (int i = 0; i + 2 < d.treeFruits.Length; i += 3)
+		for (int i = 0; i + 2 < saveData.treeFruits.Length; i += 3)
 		{
-			OpenedTreeFruitsRewards.Add(new TreeFruitReward(d.treeFruits[i], d.treeFruits[i + 1], d.treeFruits[i + 2]));
+			OpenedTreeFruitsRewards.Add(new TreeFruitReward(saveData.treeFruits[i], saveData.treeFruits[i + 1], saveData.treeFruits[i + 2]));
 		}
-		MonoSingleton<QuestManager>.Instance.m_QuestUserData = d.quests;
+		MonoSingleton<QuestManager>.Instance.m_QuestUserData = saveData.quests;
 	}
 
 	// Asks the server for the player's data again (after an offline sync) and applies it.
@@ -220,8 +220,8 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 	// Takes the server's info after a purchase; the water and star candy it granted are added to the local counts.
 	public void SetPurchasedInfo(PacketDataUserInfo info)
 	{
-		d.water += info.water - myInfo.water;
-		d.starCandy += info.star_candy - myInfo.star_candy;
+		saveData.water += info.water - myInfo.water;
+		saveData.starCandy += info.star_candy - myInfo.star_candy;
 		myInfo = info;
 	}
 
@@ -243,18 +243,18 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 				myInfo.life += count;
 				break;
 			case ServerItemIndex.Water:
-				d.water += count;
+				saveData.water += count;
 				break;
 			case ServerItemIndex.StarCandy:
-				d.starCandy += count;
+				saveData.starCandy += count;
 				break;
 			case ServerItemIndex.Coupon:
 				myInfo.coupon += count;
 				break;
 			default:
 				int held;
-				d.items.TryGetValue((int)item, out held);
-				d.items[(int)item] = held + count;
+				saveData.items.TryGetValue((int)item, out held);
+				saveData.items[(int)item] = held + count;
 				break;
 		}
 		SaveLocalData();
@@ -273,7 +273,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
 	public bool IsActiveGameBuff()
 	{
-		foreach (KeyValuePair<int, int> kv in d.items)
+		foreach (KeyValuePair<int, int> kv in saveData.items)
 		{
 			if (kv.Value > 0 && ServerDataTable.IsGameBuff((ServerItemIndex)kv.Key))
 			{
@@ -298,20 +298,20 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 	#region || GRETEL'S TREE ||
 	public void SetGretelsTreeStatus(int treeCode, int depth)
 	{
-		d.treeCode = treeCode;
-		d.treeDepth = depth;
+		saveData.treeCode = treeCode;
+		saveData.treeDepth = depth;
 		SaveLocalData();
 	}
 
 	public void GrowGretelsTree()
 	{
-		d.treeDepth++;
+		saveData.treeDepth++;
 		SaveLocalData();
 	}
 
 	public void ResetGretelsTree()
 	{
-		d.treeDepth = 0;
+		saveData.treeDepth = 0;
 		OpenedTreeFruitsRewards.Clear();
 		SaveLocalData();
 	}
@@ -323,13 +323,13 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
 	public void DecreaseWater(int count)
 	{
-		d.water = Mathf.Max(0, d.water - count);
+		saveData.water = Mathf.Max(0, saveData.water - count);
 		SaveLocalData();
 	}
 
 	public void DecreaseStarCandy(int count)
 	{
-		d.starCandy = Mathf.Max(0, d.starCandy - count);
+		saveData.starCandy = Mathf.Max(0, saveData.starCandy - count);
 		SaveLocalData();
 	}
 	#endregion
@@ -370,12 +370,12 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
 	public DateTime GetStepSpinDate()
 	{
-		return d.stepSpinDate;
+		return saveData.stepSpinDate;
 	}
 
 	public void SaveStepSpinDateToToday()
 	{
-		d.stepSpinDate = DateTime.Now;
+		saveData.stepSpinDate = DateTime.Now;
 		SaveLocalData();
 	}
 
@@ -394,7 +394,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 
 	public DateTime GetLastPlayedDailyBonusLevelDate()
 	{
-		return d.dailyBonusLevelDate;
+		return saveData.dailyBonusLevelDate;
 	}
 	#endregion
 
