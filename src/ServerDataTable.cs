@@ -225,9 +225,9 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 	/// Any language not listed falls back to "EN". The codes are this table's own, for example
 	/// German is "GE".
 	/// </summary>
-	public	static	string	GetLangCode(SystemLanguage langCode)
+	public	static	string	GetLangCode(SystemLanguage language)
 	{
-		switch (langCode)
+		switch (language)
 		{
 			case SystemLanguage.Korean:			return "KR";
 
@@ -877,7 +877,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			MonoSingleton<AdNetworkManager>.Instance.dicServerOptionData.Clear();
 
 			// 생명 광고보상
-			int		Prob			= 0;
+			int		Enable			= 0;
 			int		LimitG1			= 0;
 			int		LimitG2			= 0;
 			int		CoolTime		= 0;
@@ -889,10 +889,10 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_LIFE"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_LIFE"],			out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_LIFE"],			out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_LIFE"))
 				{
@@ -923,15 +923,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 
 			// The counters are shared by all blocks and must be zeroed so one reward's limits do
 			// not carry into the next.
-			CoolTime = LimitG2 = LimitG1 = Prob = 0;
+			CoolTime = LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_KEY"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_KEY"],			out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_KEY"],			out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_KEY"))
 				{
@@ -959,15 +959,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 부스터 놀이시작 광고보상
 			adOpData	= new AdServerOptionData(AdRewardType.PlayWithItem);
 
-			CoolTime = LimitG2 = LimitG1 = Prob = 0;
+			CoolTime = LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_PLAYITEM"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_PLAYITEM"],		out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_PLAYITEM"],		out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_PLAY"))
 				{
@@ -995,15 +995,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 하트팩 광고보상
 			adOpData	= new AdServerOptionData(AdRewardType.Coin);
 
-			CoolTime = LimitG2 = LimitG1 = Prob = 0;
+			CoolTime = LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_COIN"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_COIN"],			out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_COIN"],			out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_COIN"))
 				{
@@ -1033,15 +1033,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 
 			// Only the pre booster reward reads a third group limit, D1LimitGP.
 			int		LimitGP		= 0;
-			LimitGP = CoolTime = LimitG2 = LimitG1 = Prob = 0;
+			LimitGP = CoolTime = LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_PRE"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_PRE"],			out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_PRE"],			out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_PRE"))
 				{
@@ -1075,15 +1075,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 보물상자 패키지 광고보상
 			adOpData	= new AdServerOptionData(AdRewardType.Package);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_PACK"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_PACK"],			out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_PACK"],			out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_PACK"))
 				{
@@ -1105,15 +1105,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 바이럴 보상
 			adOpData	= new AdServerOptionData(AdRewardType.ViralTime);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_VIRAL"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_VIRAL"],		out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_VIRAL"],		out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_VIRAL"))
 				{
@@ -1135,15 +1135,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 1코인 보상
 			adOpData	= new AdServerOptionData(AdRewardType.OneCoin);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_OC"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_OC"],			out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_OC"],			out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_OC"))
 				{
@@ -1165,16 +1165,16 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 친구에게 도움요청 보상
 			adOpData	= new AdServerOptionData(AdRewardType.Help);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_HELP"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_HELP"],		out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_HELP"],		out Enable);
 			}
 
 			// Help has no limit options. When enabled, both groups get a fixed daily limit of 1.
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				LimitG1 = LimitG2 = 1;
 
@@ -1188,7 +1188,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 별X2 보상
 			adOpData	= new AdServerOptionData(AdRewardType.Star);
 
-			LimitG2	= LimitG1 = Prob	= 0;
+			LimitG2	= LimitG1 = Enable	= 0;
 
 			// Star has no limit options. When enabled, both groups get a fixed daily limit of 100.
 			LimitG1 = LimitG2 = 100;
@@ -1196,10 +1196,10 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_STAR"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_STAR"],		out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_STAR"],		out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				LimitG1 = LimitG2 = 100;
 
@@ -1213,15 +1213,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 특정시간 후 보상
 			adOpData	= new AdServerOptionData(AdRewardType.SpecificTime);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_ST"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_ST"],			out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_ST"],			out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_G1_DLIMIT_ST"))
 				{
@@ -1243,17 +1243,17 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 비회원 갓챠 보상
 			adOpData	= new AdServerOptionData(AdRewardType.GuestBonus);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_GUEST"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_GUEST"],		out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_GUEST"],		out Enable);
 			}
 
 			// Guest bonus, message life and spin each read one daily limit and copy it to both
 			// groups.
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_DLIMIT_GUEST"))
 				{
@@ -1272,15 +1272,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 메세지라이프 보상
 			adOpData	= new AdServerOptionData(AdRewardType.MessageLife);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_MLIFE"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_MLIFE"],		out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_MLIFE"],		out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_DLIMIT_MLIFE"))
 				{
@@ -1299,15 +1299,15 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 			// 스핀 광고보상
 			adOpData	= new AdServerOptionData(AdRewardType.Spin);
 
-			LimitG2 = LimitG1 = Prob = 0;
+			LimitG2 = LimitG1 = Enable = 0;
 
 			adOpData.isEnable	= false;
 			if (m_dicTableOption.ContainsKey("ENABLE_AD_REWARD_SPIN"))
 			{
-				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_SPIN"],		out Prob);
+				int.TryParse(m_dicTableOption["ENABLE_AD_REWARD_SPIN"],		out Enable);
 			}
 
-			if (Prob == 1)
+			if (Enable == 1)
 			{
 				if (m_dicTableOption.ContainsKey("AD_REWARD_DLIMIT_SPIN"))
 				{
@@ -2247,9 +2247,7 @@ public class ServerDataTable : MonoSingleton<ServerDataTable>
 		}
 
 		try {
-			int	key	= m_dicTableOpenGraph[keyIndex].referral_key;
-
-			return key.ToString();
+			return m_dicTableOpenGraph[keyIndex].referral_key.ToString();
 		} catch(System.Exception) { }
 
 		return string.Empty;
