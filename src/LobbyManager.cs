@@ -323,16 +323,16 @@ public class LobbyManager : MonoSingleton<LobbyManager>
         }
         else
         {
-            int curPlayerLevel = (MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo - 1) % LEVEL_COUNT_BY_EPISODE;
+            int currentLevelBallIndex = (MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo - 1) % LEVEL_COUNT_BY_EPISODE;
             // On a server-locked current level, the map scrolls to the ball before it.
             if (ServerDataTable.IsLockedLevel(MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo) )            
-                curPlayerLevel-=1;
+                currentLevelBallIndex-=1;
 
             yield return StartCoroutine( LoadEpisodeMap( MonoSingleton<PlayerDataManager>.Instance.CurrentEpisode ) );
             Canvas.ForceUpdateCanvases();
 
             Vector2 contentPosition = mapScrollContent.anchoredPosition;
-            contentPosition.x = listLevelBallButton[curPlayerLevel].transform.localPosition.x * -1f;
+            contentPosition.x = listLevelBallButton[currentLevelBallIndex].transform.localPosition.x * -1f;
             mapScrollContent.anchoredPosition = contentPosition;
         }
         

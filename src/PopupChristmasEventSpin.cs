@@ -261,20 +261,20 @@ public class PopupChristmasEventSpin : Popup
 				spinCount = 1;
 			}
 			// Falls back to the X1 label when multiple is neither 10 nor 2.
-			AppEventManager.ItemEarnedBy reward = AppEventManager.ItemEarnedBy.Christmas_Spin_X1;
+			AppEventManager.ItemEarnedBy earnedBy = AppEventManager.ItemEarnedBy.Christmas_Spin_X1;
 			if (resultNetData.m_EVENT_SPIN.multiple == 10)
 			{
-				reward = AppEventManager.ItemEarnedBy.Christmas_Spin_X10;
+				earnedBy = AppEventManager.ItemEarnedBy.Christmas_Spin_X10;
 				MonoSingleton<AppEventManager>.Instance.SendAppEventChristmasPlayerScore(AppEventManager.ChristmasPlayerCouponScoreType.Spin_X10);
 			}
 			else if (resultNetData.m_EVENT_SPIN.multiple == 2)
 			{
-				reward = AppEventManager.ItemEarnedBy.Christmas_Spin_X2;
+				earnedBy = AppEventManager.ItemEarnedBy.Christmas_Spin_X2;
 				MonoSingleton<AppEventManager>.Instance.SendAppEventChristmasPlayerScore(AppEventManager.ChristmasPlayerCouponScoreType.Spin_X2);
 			}
 			// Outside the game scene the stage is reported as -1.
 			int gameStage = (MonoSingleton<SceneControlManager>.Instance.CurrentSceneType == SceneType.Game) ? MapData.main.gid : -1;
-			MonoSingleton<AppEventManager>.Instance.SendAppEventChristmasCouponEarned(gameStage, resultNetData.m_EVENT_SPIN.reward_amount, reward);
+			MonoSingleton<AppEventManager>.Instance.SendAppEventChristmasCouponEarned(gameStage, resultNetData.m_EVENT_SPIN.reward_amount, earnedBy);
 			PopupRewardItems popupRewardItems = MonoSingleton<PopupManager>.Instance.Open(PopupType.PopupRewardItems) as PopupRewardItems;
 			if (popupRewardItems)
 			{
