@@ -106,7 +106,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 		}
 		// lastLogin is set only by an online log-in, so a fresh install or another account takes
 		// the server's tree resources.
-		if (saveData.lastLogin == default(DateTime) || saveData.login.myinfo.uid != data.myinfo.uid)
+		if (saveData.lastLogin == DateTime.MinValue || saveData.login.myinfo.uid != data.myinfo.uid)
 		{
 			saveData.water = data.myinfo.water;
 			saveData.starCandy = data.myinfo.star_candy;
@@ -135,7 +135,7 @@ public class PlayerDataManager : MonoSingleton<PlayerDataManager>
 		string json = LocalDataManager.GetFileContents(FILE_NAME, false);
 		SaveData saved = string.IsNullOrEmpty(json) ? null : JsonReader.Deserialize<SaveData>(json);
 		saveData = (saved != null) ? saved : new SaveData();
-		lastLoginDateTime = (saveData.lastLogin == default(DateTime)) ? DateTime.Now : saveData.lastLogin;
+		lastLoginDateTime = (saveData.lastLogin == DateTime.MinValue) ? DateTime.Now : saveData.lastLogin;
 		Apply();
 	}
 

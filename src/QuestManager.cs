@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 // The player's running quests; saved with the player's data (PlayerDataManager).
 public class QuestManager : MonoSingleton<QuestManager>
