@@ -1752,18 +1752,18 @@ public class LobbyManager : MonoSingleton<LobbyManager>
 	{
 		// This is the current level's ball index in its episode. The press is ignored when that
 		// ball is not on this map.
-		int newLevelBallIndex = (MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo-1)%LEVEL_COUNT_BY_EPISODE ;
+		int currentLevelBallIndex = (MonoSingleton<PlayerDataManager>.Instance.CurrentLevelNo-1)%LEVEL_COUNT_BY_EPISODE ;
 
-		if (newLevelBallIndex >= 0 && listLevelBallButton != null && listLevelBallButton.Count > newLevelBallIndex)
+		if (currentLevelBallIndex >= 0 && listLevelBallButton != null && listLevelBallButton.Count > currentLevelBallIndex)
 		{
-			listLevelBallButton[newLevelBallIndex].OnPressButton();
+			listLevelBallButton[currentLevelBallIndex].OnPressButton();
 		}
 	}
 
     //-------------------------------------------------------------------------		
-    public void MapScrollToLevelBallPosition(float delay, int levelBallIndex)
+    public void MapScrollToLevelBallPosition(float tweenTime, int levelBallIndex)
     {
-        StartCoroutine(MapScrolling(delay, listLevelBallButton[levelBallIndex].transform.localPosition.x * -1f));
+        StartCoroutine(MapScrolling(tweenTime, listLevelBallButton[levelBallIndex].transform.localPosition.x * -1f));
     }
 
     //-------------------------------------------------------------------------		

@@ -38,7 +38,7 @@ public static class LocalDataManager
 		return Path.Combine(Application.persistentDataPath, fileName);
 	}
 
-	// isEncrypted: every caller passes false, and this port writes no encryption.
+	// isEncrypted: every caller passes false, and the files are written as plain text.
 	public static string GetFileContents(string fileName, bool isEncrypted)
 	{
 		string path = GetPath(fileName);

@@ -194,11 +194,11 @@ public class SceneChristmasTree : SceneClass
     /// <summary>
     /// Returns null for ids without a prefab.
     /// </summary>
-    GameObject GetDecoPrefab(int index)
+    GameObject GetDecoPrefab(int did)
     {
         GameObject prefab = null;
 
-        switch (index)
+        switch (did)
         {
             case 3: prefab = MonoSingleton<UIManager>.Instance.deco3Prefabs; break;
             case 6: prefab = MonoSingleton<UIManager>.Instance.deco6Prefabs; break;

@@ -629,11 +629,11 @@ public class SceneGretelsTree : SceneClass
 	/// </summary>
 	private void WaitNetworkRewardItemCoin(ResPacketMetaGameReward res)
 	{
-		int coin = MonoSingleton<PlayerDataManager>.Instance.Coin;
+		int coinBefore = MonoSingleton<PlayerDataManager>.Instance.Coin;
 		if (res != null && !res.IsError())
 		{
 			MonoSingleton<PlayerDataManager>.Instance.SetCoin(res.m_META_REWARD.myinfo.coin);
-			StartCoroutine(CompleteReceiveRewardItem(new TreeFruitReward(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, (int)ServerItemIndex.Coin, MonoSingleton<PlayerDataManager>.Instance.Coin - coin), false));
+			StartCoroutine(CompleteReceiveRewardItem(new TreeFruitReward(MonoSingleton<PlayerDataManager>.Instance.CurrentTreeDepth, (int)ServerItemIndex.Coin, MonoSingleton<PlayerDataManager>.Instance.Coin - coinBefore), false));
 		}
 		else
 		{
